@@ -1,0 +1,30 @@
+using System;
+using System.Xml.Serialization;
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Orders friend entries by hiScore descending, then by fb_id ascending as a tie-break so equal
+/// scores sort stably. Missing keys convert to 0 and to an empty string.
+/// </summary>
+public class IUserFB : IComparer
+{
+	public IUserFB()
+	{}
+	
+	int IComparer.Compare(object x, object y)  {
+		int xxHi = Convert.ToInt32((x as Hashtable)["hiScore"]);
+		int yyHi = Convert.ToInt32((y as Hashtable)["hiScore"]);
+		
+		if (xxHi > yyHi)  {
+			return -1;
+		}
+		else if (xxHi < yyHi)  {
+			return 1;		
+		} else {
+			string xxStr =  Convert.ToString((x as Hashtable)["fb_id"]);
+			string yyStr =  Convert.ToString((y as Hashtable)["fb_id"]);	
+			return string.Compare(xxStr, yyStr);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Rotate : MonoBehaviour
+{
+
+	public float speedRotation = 10;
+	void Start()
+	{
+		Vector3 t = transform.eulerAngles;
+
+		// Random start angle on x so copies do not spin in step.
+		t.x = Random.Range(0f,360f);
+		transform.eulerAngles = t;
+	}
+
+	void Update()
+	{
+		// Speed is in degrees per second, independent of frame rate.
+		transform.Rotate( Vector3.up, Time.deltaTime * speedRotation );
+	}
+
+}

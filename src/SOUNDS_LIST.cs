@@ -1,0 +1,44 @@
+public enum SOUNDS_LIST
+{
+	SL_BLOCK_APPEAR_ONE = 0,
+	SL_BLOCK_APPEAR_TWO,
+	
+	SL_BLOCK_DISAPPEAR,
+	SL_BLOCK_STOP,
+	
+	SL_BLOCK_THROW_LEFT,
+	SL_BLOCK_THROW_RIGHT,
+	SL_BLOCK_THROW_TOP,
+	SL_BLOCK_THROW_BOTTOM,
+	
+	SL_BLOCK_BOMB,
+	SL_BLOCK_SAW,
+	
+	SL_BUTTON_CLICK,
+	
+	SL_ANNOUNCE_START,
+	SL_ANNOUNCE_FINISH,
+	
+	/// <summary>
+	/// SL_NULL1 and SL_NULL2 hold slots 13 and 14, and removing them shifts every later sound, up
+	/// to SL_POPUP at 25.
+	/// </summary>
+	SL_NULL1,
+	SL_NULL2,
+	
+	SL_APPEAR,
+	SL_BANGMINI,
+	SL_ALIENS,
+	
+	SL_BEEP_1,
+	SL_BEEP_2,
+	SL_BEEP_3,
+	
+	SL_MONSTER_1,
+	SL_MONSTER_2,
+	
+	SL_PROGRESSION,
+	SL_PROGRESSION_SHORT,
+	
+	SL_POPUP,
+}
