@@ -55,7 +55,7 @@ public class ChangeImageResource : MonoBehaviour
 
 	void Awake()
 	{
-		if(CameraParams.ResolutionType != RESOLUTION_TYPE.SD)
+		if(CameraParams.ResolutionType != RESOLUTION_TYPES.RT_100)
 		{
 			ChangeButtonImages(gameObject);
 		}

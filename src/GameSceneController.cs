@@ -96,7 +96,7 @@ public class GameSceneController : MonoBehaviour
         // background events take, so level type 1 becomes index 0.
         planetType = ELNETROScenario.Instance.LvlParams.PlanetType - 1;
         
-        DefineValues.speed = ELNETROScenario.Instance.LvlParams.BlocksSpeed;
+        DefineValues.speed = (float)ELNETROScenario.Instance.LvlParams.BlocksSpeed;
         levelNumText.text = ELNETROScenario.Instance.LvlParams.LevelName;
 
         EventsPull.Instance.SubscibeLevelDataReaded(OnLevelDataReaded);
@@ -312,7 +312,7 @@ public class GameSceneController : MonoBehaviour
 
     void OnShowUniversalPopupHub(STEP_TYPE sType)
     {
-        if (sType == STEP_TYPE.ST_FB_CONNECT)
+        if (sType == STEP_TYPE.ST_CONNECTING)
         {
             SocialEventsPull.Instance.PublishFacebookLoginButtonClick();
         }
@@ -431,7 +431,7 @@ public class GameSceneController : MonoBehaviour
     {
         EventsPull.Instance.PublishUniversal(0);
         SoundsEventsPull.Instance.PublishPlaySound(SOUNDS_LIST.SL_ANNOUNCE_FINISH);
-        EventsPull.Instance.PublishStartAnimationEnded();
+        EventsPull.Instance.PublishStartAnimationEnded(null);
         CameraParams.TouchFreeze = false;
         StartCoroutine(CoroutineShowTimer());
         if (bossLevel)

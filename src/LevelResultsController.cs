@@ -195,9 +195,9 @@ public class LevelResultsController : MonoBehaviour {
 	/// with.
 	/// </summary>
 	private void OnSubCloseContext(STEP_TYPE sType) {
-		// ST_NONE is the step after the connect request closes; it shows the connecting text,
+		// ST_CONNECTING is the step after the connect request closes; it shows the connecting text,
 		// which in turn starts the login in OnSubShowContext.
-		if (sType == STEP_TYPE.ST_NONE) {
+		if (sType == STEP_TYPE.ST_CONNECTING) {
 			popupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TEXT, ELNETROLocalizationManager.sharedManager.localizedStringForKey("Connecting"), STEP_TYPE.ST_CONNECTING, 0f);
 		} else if (sType == STEP_TYPE.ST_ERROR) {
 			popupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TEXT, ELNETROLocalizationManager.sharedManager.localizedStringForKey("ErrorConnect"), STEP_TYPE.ST_ERROR, 2.0f);
@@ -239,7 +239,7 @@ public class LevelResultsController : MonoBehaviour {
 	/// Runs when a sub-popup is shown, and starts the work that the popup announces.
 	/// </summary>
 	private void OnSubShowContext(STEP_TYPE sType) {
-		if (sType == STEP_TYPE.ST_NONE) {
+		if (sType == STEP_TYPE.ST_CONNECTING) {
 			SocialEventsPull.Instance.PublishFacebookLoginButtonClick();
 		} else if (sType == STEP_TYPE.ST_SYNCHRONIZATION) {
 			// The sync callback closes the popup with a step naming the outcome, and
@@ -277,7 +277,7 @@ public class LevelResultsController : MonoBehaviour {
 				popupHub.GetComponent<PopupContentController>().CloseSubPopup(STEP_TYPE.ST_ERROR);
 			} else if (result == CONNECT_RESULT_TYPE.CRT_NOT_INTERNET_CONNECTION) {
 				popupHub.GetComponent<PopupContentController>().CloseSubPopup(STEP_TYPE.ST_NOT_INTERNET);
-			} else if (result == CONNECT_RESULT_TYPE.SUCCESS) {
+			} else if (result == CONNECT_RESULT_TYPE.CRT_OK) {
 				popupHub.GetComponent<PopupContentController>().CloseSubPopup(STEP_TYPE.ST_OK);
 			}
 		}

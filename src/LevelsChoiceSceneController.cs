@@ -262,7 +262,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			universalPopupHub.GetComponent<UniversalPopupController> ().ClosePopup (STEP_TYPE.ST_OK);
 		} else if (buttonType == UP_BUTTON_TYPE.UP_ENERGY) {
 			universalPopupHub.GetComponent<UniversalPopupController> ().ClosePopup (STEP_TYPE.ST_PURCHASE_ENERGY);
-		} else if (buttonType == UP_BUTTON_TYPE.UP_EXIT) {
+		} else if (buttonType == UP_BUTTON_TYPE.UP_LEFT) {
 			universalPopupHub.GetComponent<UniversalPopupController> ().HideButtons ();
 			universalPopupHub.GetComponent<UniversalPopupController> ().ClosePopup (STEP_TYPE.ST_FINISH_WITH_CLOSE);
 		}

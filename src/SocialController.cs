@@ -237,7 +237,7 @@ public class SocialController : MonoBehaviour
 			NextGift();
 		}
 		else {
-			if(Application.loadedLevel != (int)SCENES_LIST.SL_START_GAME_SCENE) {
+			if(Application.loadedLevel != (int)SCENES_LIST.SL_LOADER_SCENE) {
 				OnGetGift(1);
 			}
 		}

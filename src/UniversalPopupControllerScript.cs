@@ -183,7 +183,7 @@ public class UniversalPopupControllerScript : MonoBehaviour
     /// </summary>
     void OnShowUniversalPopupHub(STEP_TYPE sType) 
     {
-        if (sType == STEP_TYPE.ST_FB_CONNECT)
+        if (sType == STEP_TYPE.ST_CONNECTING)
         {
             SocialEventsPull.Instance.PublishFacebookLoginButtonClick();
             return;

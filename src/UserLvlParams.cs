@@ -7,7 +7,7 @@ public class UserLvlParams  {
 	private double bestTime    = 0;
 	private int hiScore        = 0;
 	private bool blocked       = true;
-	private STAR_STATE starsCount  = STAR_STATE.SS_NO_STAR;
+	private STAR_STATE starsCount  = STAR_STATE.SS_NONE;
 
 	
 	/// <summary>

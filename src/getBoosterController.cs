@@ -78,7 +78,7 @@ public class getBoosterController : MonoBehaviour {
 			// The panel hides only when the refill reports success; on any other result it stays
 			// open.
 			UniversalPopupEventsPull.Instance.PublishRefillBombBoosters(num,(SYNC_DATA_RESULT result)=>{
-				if (result == SYNC_DATA_RESULT.SDR_SUCCSES)
+				if (result == SYNC_DATA_RESULT.SDR_OK)
 				{
 					//закрыть
 					anim.SetTrigger("HidePurchases");
@@ -87,7 +87,7 @@ public class getBoosterController : MonoBehaviour {
 		} else if (bType == BOOSTER_TYPE.BT_SLOWER)
 		{
 			UniversalPopupEventsPull.Instance.PublishRefillSlowerBoosters(num,(SYNC_DATA_RESULT result)=>{
-				if (result == SYNC_DATA_RESULT.SDR_SUCCSES) {
+				if (result == SYNC_DATA_RESULT.SDR_OK) {
 					//закрыть
 					anim.SetTrigger("HidePurchases");
 				}

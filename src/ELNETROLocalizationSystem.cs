@@ -1,0 +1,4 @@
+// Named only by `using` lines (ChangeLocalizationText, PurchaseHubController); it holds no type.
+namespace ELNETROLocalizationSystem
+{
+}
