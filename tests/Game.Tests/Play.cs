@@ -1,17 +1,35 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 // Starts the player on a fresh data folder, as `dotnet run --project player` would, and keeps what it prints.
 public abstract class Play : IDisposable
 {
-	protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	// One folder for all tests: the game keeps the cache path it first saw in a static field.
+	protected static readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests");
 	protected readonly StringWriter Log = new StringWriter();
+
+	// A new process's game: its data folder empty, its singletons not yet made.
+	protected void Fresh()
+	{
+		if (Directory.Exists(Data)) Directory.Delete(Data, true);
+		EngineHost.Reset();
+		Debug.Out = Log;
+		Application.persistentDataPath = Data;
+		Application.temporaryCachePath = Path.Combine(Data, "cache");
+		Directory.CreateDirectory(Application.temporaryCachePath);
+		// Paths first: a type's static fields take them when it is first touched.
+		foreach (Type t in typeof(ELNETROScenario).Assembly.GetTypes())
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || f.Name == "_data" || f.Name == "_localStrings"))
+					f.SetValue(null, null);
+	}
 
 	protected void Start(params string[] args)
 	{
-		Debug.Out = Log;
+		Fresh();
 		Player.Start(new[] { "--data", Data }.Concat(args).ToArray());
 	}
 
@@ -37,6 +55,5 @@ public abstract class Play : IDisposable
 	public void Dispose()
 	{
 		Debug.Out = Console.Out;
-		if (Directory.Exists(Data)) Directory.Delete(Data, true);
 	}
 }
