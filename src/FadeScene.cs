@@ -90,7 +90,7 @@ public class FadeScene : MonoBehaviour
 				Debug.Log("TryToShowAds");
 				if(Prime31.AdMob.isInterstitialReady())
 				{
-					if(DefineValues.needShowAds)
+					if(DefineValues.needShowAds && !ELNETROScenario.Instance.NoAds)
 					{
 						Prime31.AdMob.displayInterstitial();
 					}

@@ -22,8 +22,8 @@ public class SoundsController : MonoBehaviour
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		music = gameObject.AddComponent<AudioSource>();
-		sounds = gameObject.AddComponent<AudioSource>();
+		music = NewSource("Music");
+		sounds = NewSource("Sounds");
 
 		// fxMute is true when the sound toggle is off.
 		object fxMute = ELNETROUserDefaults.standardUserDefaults.objectForKey("fxMute");
@@ -35,6 +35,13 @@ public class SoundsController : MonoBehaviour
 		SoundsEventsPull.Instance.SubscibeMuteSound(OnMuteSound);
 		SoundsEventsPull.Instance.SubscibeMusicVolume(OnMusicVolume);
 		SoundsEventsPull.Instance.SubscibeChangeMusicVolume(OnChangeMusicVolume);
+	}
+
+	AudioSource NewSource(string sourceName)
+	{
+		GameObject go = new GameObject(sourceName);
+		go.transform.SetParent(transform);
+		return go.AddComponent<AudioSource>();
 	}
 
 	void OnPlaySound(SOUNDS_LIST sound)
