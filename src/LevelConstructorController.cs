@@ -48,7 +48,7 @@ public class LevelConstructorController : MonoBehaviour
 			{
 				constructedBlocksArr.Add( 
 					new ConstructedBlock( bp.blockType, 
-					                     new BlockPoint( bp.blockRow, bp.blockColumn ) ) );
+					                     new BlockPoint( bp.blockColumn, 7 - bp.blockRow ) ) );
 			}
 		}
 

@@ -104,12 +104,16 @@ namespace UnityEngine
 			Time.Advance(FrameTime);
 			Input.NextFrame();
 			fixedAccum += Time.deltaTime;
+			float frameDelta = Time.deltaTime;
+			// Inside FixedUpdate, deltaTime is the fixed step, as in Unity.
+			Time.deltaTime = Time.fixedDeltaTime;
 			while (Time.timeScale > 0 && fixedAccum >= Time.fixedDeltaTime)
 			{
 				fixedAccum -= Time.fixedDeltaTime;
 				foreach (MonoBehaviour mb in Running()) if (mb.started) Call(mb, "FixedUpdate", null, false);
 				foreach (Coroutine co in Routines()) if (co.fixedWait) Step(co);
 			}
+			Time.deltaTime = frameDelta;
 			foreach (MonoBehaviour mb in Running())
 				if (!mb.started)
 				{
@@ -390,8 +394,10 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(IDictionary).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ArrayList)) continue;
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					// A script's field is copied as Unity serializes it; the engine's own keep all their state.
+					if (!engine && ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+						|| typeof(IDictionary).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ArrayList))) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 		}
