@@ -10,14 +10,7 @@ public class MapTests : Play
 	// Starts the game as a new process would and runs to the map; returns what the start printed.
 	string Launch()
 	{
-		// The objects that live on across scenes keep a static "made already" flag.
-		foreach (Type t in new[] { typeof(SocialController), typeof(StatusBarController), typeof(UniversalPopupControllerScript) })
-			t.GetField("isCreated", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-		DefineValues.targets = new Targets();
-		TextWriter console = Console.Out;
-		Console.SetOut(Log);
-		try { Start(); }
-		finally { Console.SetOut(console); }
+		Start();
 		return Log + Do("wait 1");
 	}
 

@@ -28,16 +28,11 @@ public class OtherScenesTests : Play
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	// Opens the rate scene as Next level does while a rating is due, and presses one button.
+	// Opens the rate scene as Next level does while a rating is due (as on a fresh profile), and presses one button.
 	string Press(string button)
 	{
 		Start("--scene", "4");
-		ELNETROUserDefaults defaults = ELNETROUserDefaults.standardUserDefaults;
-		defaults.setObjectForKey("applicationVersion", "1.0.1");
-		defaults.setObjectForKey("nextUsed", DateTime.Now.AddDays(-1));
-		defaults.setObjectForKey("countUsed", 3);
-		defaults.setObjectForKey("shouldRate", true);
-		defaults.synchronize();
+		DefineValues.targets = new Targets(5, 6, 1f, false);
 		string output = Do("click " + button, "wait 1");
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(6, DefineValues.targets.TargetFinish);
@@ -53,7 +48,6 @@ public class OtherScenesTests : Play
 	[Fact]
 	public void RateButtonsAnswerAndReturnToTheMap()
 	{
-		DefineValues.targets = new Targets(5, 6, 1f, false);
 		Assert.DoesNotContain("OpenURL", Press("Later"));
 		Assert.True((bool)Stored("shouldRate"));
 		Assert.True((DateTime)Stored("nextUsed") > DateTime.Now.AddHours(11));

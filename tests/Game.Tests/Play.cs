@@ -11,10 +11,10 @@ public abstract class Play : IDisposable
 	protected static readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests");
 	protected readonly StringWriter Log = new StringWriter();
 
-	// A new process's game: its data folder empty, its singletons not yet made.
-	protected void Fresh()
+	// A new process's game: its data folder empty (or kept), its singletons not yet made.
+	protected void Fresh(bool keepData = false)
 	{
-		if (Directory.Exists(Data)) Directory.Delete(Data, true);
+		if (!keepData && Directory.Exists(Data)) Directory.Delete(Data, true);
 		EngineHost.Reset();
 		Debug.Out = Log;
 		Application.persistentDataPath = Data;
@@ -23,14 +23,24 @@ public abstract class Play : IDisposable
 		// Paths first: a type's static fields take them when it is first touched.
 		foreach (Type t in typeof(ELNETROScenario).Assembly.GetTypes())
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
 				if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || f.Name == "_data" || f.Name == "_localStrings"))
 					f.SetValue(null, null);
+				// The objects kept across scenes mark themselves made.
+				if (f.Name == "isCreated") f.SetValue(null, false);
+			}
+		DefineValues.targets = new Targets();
+		// The store forgets an approval that a test left unused.
+		typeof(Billing).GetField("nextPurchasePaid", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
 	protected void Start(params string[] args)
 	{
 		Fresh();
-		Player.Start(new[] { "--data", Data }.Concat(args).ToArray());
+		TextWriter console = Console.Out;
+		Console.SetOut(Log);
+		try { Player.Start(new[] { "--data", Data }.Concat(args).ToArray()); }
+		finally { Console.SetOut(console); }
 	}
 
 	// Runs player commands, one a line, and returns what they printed.
