@@ -86,11 +86,11 @@ public static class Player
 		EngineHost.Frame();
 	}
 
-	// Presses the active button or toggle of that name, as a tap on it would.
+	// Presses the active button or toggle of that name, as a tap on it would; the newest is in front.
 	public static void Click(string name)
 	{
 		tk2dUIItem item = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.name == name)
-			.Select(g => g.GetComponent<tk2dUIItem>()).FirstOrDefault(i => i != null);
+			.Select(g => g.GetComponent<tk2dUIItem>()).LastOrDefault(i => i != null);
 		if (item == null)
 			Console.WriteLine("no button " + name);
 		else

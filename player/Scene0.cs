@@ -32,8 +32,8 @@ public static partial class Scenes
 		GameObject store = Button(bar, "EnergyStore", bar, "ShowEnrgyStore").gameObject;
 		store.transform.localPosition = new Vector3(250, 0, 0);
 		status.Set("EnergyCurrency", Label(store, "EnergyCount"));
-		string[,] boosters = { { "BombBooster", "ShowRefillBombBoosters", "BombCount", "BoosterBomb", "BoosterBombCount" },
-			{ "SlowerBooster", "ShowRefillSlowerBoosters", "SlowerCount", "BoosterSlower", "BoosterSlowerCount" } };
+		string[,] boosters = { { "BombRefill", "ShowRefillBombBoosters", "BombCount", "BoosterBomb", "BoosterBombCount" },
+			{ "SlowerRefill", "ShowRefillSlowerBoosters", "SlowerCount", "BoosterSlower", "BoosterSlowerCount" } };
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject booster = Button(bar, boosters[i, 0], bar, boosters[i, 1]).gameObject;

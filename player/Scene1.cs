@@ -69,7 +69,7 @@ public static partial class Scenes
 		GameObject hub = Prefab("levelResultsHub", true);
 		hub.SetActive(false);
 		LevelResultsController results = hub.Add<LevelResultsController>();
-		hub.HubAnim(false, "", 0.5f, "ShowPopupAnimation");
+		hub.Anim("", 0.5f, "ShowPopupAnimation");
 		results.levelRealNameText = Label(hub, "LevelName");
 		results.levelCommentText = Label(hub, "LevelComment");
 		results.numberLabel = Label(hub, "LevelNumber");
@@ -89,7 +89,7 @@ public static partial class Scenes
 
 		GameObject sub = UI("ResultsPopup", hub, 600, 400);
 		PopupContentController popup = sub.Add<PopupContentController>();
-		sub.HubAnim(false, "PopupShow", 0.3f, "ShowContext", "PopupClose", 0.3f, "CloseContext");
+		sub.Anim("PopupShow", 0.3f, "ShowContext", "PopupClose", 0.3f, "CloseContext");
 		results.popupHub = sub;
 		popup.popupContent = UI("ResultsContent", sub, 600, 400);
 		popup.messageText = Label(UI("TextPanel", popup.popupContent), "ResultsMessage");

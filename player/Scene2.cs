@@ -143,6 +143,8 @@ public static partial class Scenes
 		Button(hub, "Resume", hub, "OnPauseOff");
 		Button(hub, "Restart", hub, "OnRestart");
 		Button(hub, "Map", hub, "OnLevelChoice");
+		Button(hub, "Shop", hub, "OnShowInApp");
+		Button(hub, "Leaderboard", hub, "OnShowLeaderboard");
 		return hub;
 	}
 
@@ -213,7 +215,9 @@ public static partial class Scenes
 		GameObject hub = Prefab("getBoosterHub", true);
 		hub.SetActive(false);
 		getBoosterController booster = hub.Add<getBoosterController>();
-		hub.Add<Animator>();
+		// A paid offer hides the hub; its clip plays while time stands still and closes it at the end.
+		hub.Add<Animator>().unscaledTime = true;
+		hub.Anim("HidePurchases", 0.5f, "BackButton_Pressed");
 		booster.BombBoosterInfo = Obj("BombBoosterInfo", hub, false);
 		booster.SlowBoosterInfo = Obj("SlowBoosterInfo", hub, false);
 		foreach (string field in new[] { "BoosterCountText1", "BoosterCountText2", "BoosterCountText3",

@@ -31,11 +31,10 @@ public class BoosterButtonSctipt : MonoBehaviour
         {
             if (_buttonStateType != value)
             {
-                // EMPTY is final: once the button is EMPTY, no later assignment changes its state,
-                // including the timer and clicks.
-                if (_buttonStateType == BOOSTER_BUTTON_STATE_TYPE.BBST_EMPTY)
+                // DISABLED is final: a booster that the level does not allow stays off.
+                if (_buttonStateType == BOOSTER_BUTTON_STATE_TYPE.BBST_DISABLED)
                 {
-                    // если состояние EMPTY - смена невозможна, нет бустера
+                    // если состояние DISABLED - смена невозможна, нет бустера
                 }
                 else
                 {
@@ -140,8 +139,8 @@ public class BoosterButtonSctipt : MonoBehaviour
 	// 10.09.2015
 	public void StartTimer(float time)
 	{
-		// No cooldown is shown on an EMPTY button.
-		if (_buttonStateType != BOOSTER_BUTTON_STATE_TYPE.BBST_EMPTY)
+		// No cooldown is shown on a DISABLED button.
+		if (_buttonStateType != BOOSTER_BUTTON_STATE_TYPE.BBST_DISABLED)
 		{
 			timerController.TimerShow(time);
 		}

@@ -88,9 +88,9 @@ public static class GameTimer {
         if (!started)
             return;
         started = false;
-        // Adds the running span without dividing by slowValue, unlike Value.
+        // Adds the running span at the current rate, as Value does.
         currTimerValue = Time.timeSinceLevelLoad - currTimerValue;
-        timerValue += currTimerValue;
+        timerValue += currTimerValue / slowValue;
     }
 
     public static void ClearTimer()

@@ -7,8 +7,8 @@ using UnityEngine;
 // Starts the player on a fresh data folder, as `dotnet run --project player` would, and keeps what it prints.
 public abstract class Play : IDisposable
 {
-	// One folder for all tests: the game keeps the cache path it first saw in a static field.
-	protected static readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests");
+	// One folder for all tests of a run: the game keeps the cache path it first saw in a static field.
+	protected static readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 	protected readonly StringWriter Log = new StringWriter();
 
 	// A new process's game: its data folder empty (or kept), its singletons not yet made.
@@ -30,8 +30,9 @@ public abstract class Play : IDisposable
 				if (f.Name == "isCreated") f.SetValue(null, false);
 			}
 		DefineValues.targets = new Targets();
-		// The store forgets an approval that a test left unused.
+		// The store stand-in keeps its purchases in memory: a new process starts with none.
 		typeof(Billing).GetField("nextPurchasePaid", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		((System.Collections.Generic.HashSet<string>)typeof(Billing).GetField("owned", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 	}
 
 	protected void Start(params string[] args)
@@ -59,7 +60,7 @@ public abstract class Play : IDisposable
 
 	protected static GameObject Find(string name)
 	{
-		return EngineHost.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		return EngineHost.SceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
 	}
 
 	public void Dispose()
