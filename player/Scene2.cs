@@ -51,7 +51,7 @@ public static partial class Scenes
 		generate.sawBlockPrefab = saw;
 		generate.boosterBombPrefab = Prefab("BoosterBomb");
 		generate.boosterBombPrefab.Add<BoosterBompScript>();
-		Clips(generate.boosterBombPrefab, "BlockDestroyByBomb", 0.5f, "OnDie");
+		generate.boosterBombPrefab.Anim("BlockDestroyByBomb", 0.5f, "OnDie");
 		controller.Add<TouchScript>();
 
 		GameObject sphere = Obj("Sphere");
@@ -88,7 +88,7 @@ public static partial class Scenes
 		game.messageHubPref = MessageHub();
 		game.tutorialHubPref = Prefab("TutorialHub");
 		game.tutorialHubPref.Add<TutorialScript>();
-		Clips(game.tutorialHubPref, "PlayAnimation", 1.5f, "OnAnimationFinish");
+		game.tutorialHubPref.Anim("PlayAnimation", 1.5f, "OnAnimationFinish");
 		game.getBoosterHubPref = GetBoosterHub();
 		game.universalPopupHubPref = UniversalPopupHub();
 		game.leaderboardHubPref = LeaderboardHub();
@@ -105,7 +105,7 @@ public static partial class Scenes
 		T script = block.Add<T>();
 		if (script is AlienBlockScript)
 			script.Set("bgTransform", Obj("bg", block).transform);
-		Clips(block, "BlockDestroyByBomb", 0.5f, "OnDie", "BlockDestroyBySaw", 0.5f, "OnDie");
+		block.Anim("BlockDestroyByBomb", 0.5f, "OnDie", "BlockDestroyBySaw", 0.5f, "OnDie");
 		return block;
 	}
 
@@ -181,7 +181,7 @@ public static partial class Scenes
 
 		GameObject results = UI("ResultsPopup", hub, 600, 400);
 		PopupContentController popup = results.Add<PopupContentController>();
-		Clips(results, "PopupShow", 0.5f, "ShowContext", "PopupClose", 0.5f, "CloseContext");
+		results.Anim("PopupShow", 0.5f, "ShowContext", "PopupClose", 0.5f, "CloseContext");
 		popup.popupContent = UI("PopupContent", results);
 		popup.messageText = Label(UI("Text", popup.popupContent), "Message");
 		GameObject user = UI("UserResults", popup.popupContent);
@@ -227,25 +227,5 @@ public static partial class Scenes
 			Button(hub, "BuyBooster" + i, hub, "PurchaseButton_Pressed");
 		Button(hub, "Back", hub, "BackButton_Pressed");
 		return hub;
-	}
-
-	// Clip events on a prefab's animator, declared again on each copy while Instantiate does not copy them.
-	static void Clips(GameObject prefab, params object[] events)
-	{
-		prefab.Anim(events);
-		prefab.Add<ClipEvents>().events = events.Select(e => Convert.ToString(e, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-	}
-}
-
-// Stand-in for the animation clips of a copied prefab: declares its (key, time, message) events on the copy's Animator.
-public class ClipEvents : MonoBehaviour
-{
-	public string[] events;
-
-	void Awake()
-	{
-		Animator animator = GetComponent<Animator>();
-		if (animator.events.Count == 0)
-			Scenes.Anim(gameObject, events.Select((e, i) => i % 3 == 1 ? (object)float.Parse(e, System.Globalization.CultureInfo.InvariantCulture) : e).ToArray());
 	}
 }
