@@ -134,12 +134,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x / Screen.width * 2 - 1) * w, c.y + (p.y / Screen.height * 2 - 1) * h, c.z + p.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			float h = orthographicSize, w = h * Screen.width / Screen.height;
-			Vector3 c = transform.position;
-			return new Vector3(((p.x - c.x) / w + 1) / 2 * Screen.width, ((p.y - c.y) / h + 1) / 2 * Screen.height, p.z - c.z);
-		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray { origin = ScreenToWorldPoint(p), direction = Vector3.forward }; }
 	}
 
@@ -242,7 +236,6 @@ namespace UnityEngine
 			bools[name] = value;
 			Fire(value ? name : "!" + name);
 		}
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void Play(string state) { Fire(state); }
 		public void Rebind()
 		{
@@ -372,7 +365,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 	}
 }
