@@ -117,6 +117,8 @@ public static class Player
 		if (sr != null && sr.sprite != null && sr.enabled) s += " [" + sr.sprite.name + "]";
 		UnityEngine.UI.Image image = go.GetComponent<UnityEngine.UI.Image>();
 		if (image != null && image.sprite != null && image.enabled) s += " [" + image.sprite.name + "]";
+		Animator anim = go.GetComponent<Animator>();
+		if (anim != null) s += anim.State;
 		Console.WriteLine(s + " @ " + (Vector2)t.position);
 		foreach (Transform c in t)
 			if (c.gameObject.activeSelf) Show(c, indent + "  ");

@@ -221,13 +221,28 @@ namespace UnityEngine
 		public Dictionary<string, List<Event>> events = new Dictionary<string, List<Event>>();
 		public bool unscaledTime;
 		[NonSerialized] Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		[NonSerialized] string trigger;
+
+		// What the player's `show` prints: the bools that are on, then the last trigger.
+		public string State
+		{
+			get
+			{
+				string on = string.Join(", ", bools.Where(b => b.Value).Select(b => b.Key));
+				return (on == "" ? "" : " {" + on + "}") + (trigger == null ? "" : " <" + trigger + ">");
+			}
+		}
 
 		public void On(string key, float time, string message, object argument = null)
 		{
 			if (!events.ContainsKey(key)) events[key] = new List<Event>();
 			events[key].Add(new Event { time = time, message = message, argument = argument, unscaled = unscaledTime });
 		}
-		public void SetTrigger(string name) { Fire(name); }
+		public void SetTrigger(string name)
+		{
+			trigger = name;
+			Fire(name);
+		}
 		public void ResetTrigger(string name) { }
 		public void SetBool(string name, bool value)
 		{
@@ -240,6 +255,7 @@ namespace UnityEngine
 		public void Rebind()
 		{
 			bools.Clear();
+			trigger = null;
 			EngineHost.CancelEvents(this);
 		}
 		internal void Fire(string key)

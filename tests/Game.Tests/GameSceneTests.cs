@@ -197,6 +197,7 @@ public class GameSceneTests : Play
 		Level(9, true);
 		Do("wait 1");
 		Assert.Equal("Boss attack!", Text("MessageHead"));
+		Assert.EndsWith("within 60 seconds!", Text("MessageText"));
 		Do("wait 3");
 		Assert.DoesNotContain(Blocks(), b => b.layer == DefineValues.dynamicBlockLayer);
 		Do("click Start", "wait 3");
@@ -222,6 +223,14 @@ public class GameSceneTests : Play
 	[Fact]
 	public void TutorialTakesOnlyTheShownMoveThenBlocksFlyIn()
 	{
+		// Level 0 as a new user reaches it: the hint of each step shows as its animator bool.
+		Start();
+		Do("wait 3", "click Level0", "wait 3", "click Play", "wait 2", "touch 360 640", "wait 8");
+		Assert.Contains("TutorialHub {move01-01} <PlayAnimation>", Do("show"));
+		Swipe(4, 3, 0, -1);
+		Do("wait 3");
+		Assert.Contains("TutorialHub {move01-02} <PlayAnimation>", Do("show"));
+
 		Level(1);
 		Do("wait 4");
 		Swipe(3, 4, 0, 1);
@@ -293,6 +302,7 @@ public class GameSceneTests : Play
 		Assert.InRange(counting, 1, (int)saved["hiScore"] - 1);
 		Assert.Equal((int)saved["hiScore"], Shown("Score"));
 		Assert.Equal(3, System.Convert.ToInt32(saved["starsCount"]));
+		Assert.Contains("Planet <Star-3>", Do("show"));
 		Assert.False((bool)ELNETROScenario.Instance.GetUserDataLevelParams(6)["blocked"]);
 		Assert.Single(EngineHost.SceneObjects(), g => g.name == "WinHub");
 		Assert.Null(Find("FailHub"));
