@@ -45,8 +45,10 @@ public class BgGradientChanger : MonoBehaviour {
             g = failGradient;
         }
 
-        // Every event restarts the cycle from lerp 0.
-        timeStart = Time.time;
+        // Every event restarts the cycle from lerp 0, once a gradient is chosen.
+        if(g != null) {
+            timeStart = Time.time;
+        }
     }
 
     void Update() {

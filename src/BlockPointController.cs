@@ -43,10 +43,12 @@ public class BlockPointController : MonoBehaviour {
         if(list == null || list.Count == 0) {
             return;
         }      
-        // Clears the holder before rebuilding, so at most one block shows per cell.
+        // Clears the holder and the type before rebuilding, so at most one block shows per cell
+        // and a cell that the list leaves out is empty.
         foreach(Transform child in blockHolder.transform) {
             GameObject.Destroy(child.gameObject);
         }
+        blockType = BLOCKS_TYPE.BT_EMPTY;
 
         foreach(ConstructedBlock c in list) {
             if(c.point.Compare(bp)) {

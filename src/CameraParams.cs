@@ -26,9 +26,8 @@ public static class CameraParams
 		if(scrAspect <= 1.4f)
 			baseWidth = 768;
 
-		// Both operands are ints, so this is integer division: 1280/720 gives 1 and 1280/768 gives
-		// 1, making scrRate equal to scrAspect.
-		float scrAspectD = baseHeight / baseWidth;
+		// The base aspect: 1280/720 gives about 1.78 and 1280/768 about 1.67.
+		float scrAspectD = (float)baseHeight / baseWidth;
 
 		scrRate = scrAspect / scrAspectD;
 

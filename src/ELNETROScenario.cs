@@ -576,8 +576,8 @@ public class ELNETROScenario
 			}
 
 			userData = value;
-			userData.Add("boosterBombCount",_boosterBombCount);
-			userData.Add("boosterSlowerCount",_boosterSlowerCount);
+			userData["boosterBombCount"] = _boosterBombCount;
+			userData["boosterSlowerCount"] = _boosterSlowerCount;
 			SaveCurrentUserData_Profile(userData);
 
 			LoadUserData_LevelParams(_currentLevel);	
@@ -637,8 +637,8 @@ public class ELNETROScenario
 			_boosterSlowerCount = System.Convert.ToInt16(userData["boosterSlowerCount"]);		
 		}
 		
-		usrData.Add("boosterBombCount",_boosterBombCount);
-		usrData.Add("boosterSlowerCount",_boosterSlowerCount);
+		usrData["boosterBombCount"] = _boosterBombCount;
+		usrData["boosterSlowerCount"] = _boosterSlowerCount;
 
 		string fbId_ = System.Convert.ToString(usrData["fbId"]);
 

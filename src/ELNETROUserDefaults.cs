@@ -12,12 +12,13 @@ public class ELNETROUserDefaults
 	{
 		get
 		{
-			if(_instance==null) 
+			// The file is read once, when the instance is made; later accesses keep the changes in
+			// memory until synchronize writes them.
+			if(_instance!=null) 
 			{
-				_instance = new ELNETROUserDefaults();	
+				return _instance;
 			}
-			// Every access reloads the file and replaces _data, so changes not yet written by
-			// synchronize are lost when standardUserDefaults is read again.
+			_instance = new ELNETROUserDefaults();	
 			if(File.Exists(userDefaultsFilePath))
 			{
 				string content = File.ReadAllText(userDefaultsFilePath);
@@ -48,8 +49,8 @@ public class ELNETROUserDefaults
 	}
 	public void setObjectForKey(string keyName, object obj)
 	{
-		// Existing keys are overwritten in place; new keys go through Add, creating the table if
-		// it is still null.
+		// Existing keys are overwritten in place; new keys are added, creating the table if it is
+		// still null.
 		if(objectForKey(keyName)!=null)
 		{
 			_data[keyName] = obj;
@@ -57,7 +58,7 @@ public class ELNETROUserDefaults
 		else
 		{
 			if(_data==null) _data = new Hashtable();
-			_data.Add(keyName, obj);
+			_data[keyName] = obj;
 		}
 	}
 	public void removeObjectForKey(string keyName)

@@ -121,7 +121,7 @@ public class FadeScene : MonoBehaviour
 				if(nextSubScene == null)
 				{
 					image.enabled = false;
-					faderCollider.enabled = true;
+					faderCollider.enabled = false;
 
 					CameraParams.TouchFreeze = false;
 				}
@@ -146,7 +146,7 @@ public class FadeScene : MonoBehaviour
 			nextstep = false;
 
 			image.enabled = false;
-			faderCollider.enabled = true;
+			faderCollider.enabled = false;
 			
 			CameraParams.TouchFreeze = false;
 

@@ -23,9 +23,12 @@ public static class GameTimer {
         set
         {
             // Banks the time elapsed under the old rate before the rate changes, so earlier time
-            // is not rescaled by the new one.
-            timerValue = timerValue + (Time.timeSinceLevelLoad - currTimerValue) / slowValue;
-            currTimerValue = Time.timeSinceLevelLoad;
+            // is not rescaled by the new one; a stopped timer has nothing running to bank.
+            if (started)
+            {
+                timerValue = timerValue + (Time.timeSinceLevelLoad - currTimerValue) / slowValue;
+                currTimerValue = Time.timeSinceLevelLoad;
+            }
             slowValue = value;
         }
     }

@@ -516,6 +516,8 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 				OnCloseInAppPurchases (inAppPurchasesHub);
 			} else if (levelsResultsHub != null) {//поздний вызов всплывающей сцены
 				OnCloseLevelResults (levelsResultsHub, false, null);
+			} else if (infoHub != null) {
+				OnCloseInfo (infoHub, null);
 			}
 			else if (universalPopupHub != null) {//поздний вызов всплывающей сцены
 				OnButtonClick(UP_BUTTON_TYPE.UP_RIGHT);

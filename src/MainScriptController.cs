@@ -489,6 +489,10 @@ public class MainScriptController : MonoBehaviour {
 			// A block that stops outside the bounds means a loss. The border cell it sits next to
 			// is replaced by a new block.
 			if (!DefineValues.fieldBounds.Contains (fieldCoordinate)) {
+				// A game that has already ended publishes no second outcome.
+				if (!scriptEnable) {
+					return;
+				}
 				//Отрабатываем проигрыш.
 				//Освобождение полей контроллера параметров экрана.
 				scriptEnable = false;

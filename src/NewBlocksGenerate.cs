@@ -322,6 +322,10 @@ public class NewBlocksGenerate : MonoBehaviour {
 		
 		ELNETROLog.ShowMessage(MESSAGE_TYPE.MT_NORMAL, "Цикл генерации новых блоков остановлен.");
 		StopAllCoroutines();
-		
+		// A slow motion stopped with the rest is not restored by its coroutine, so it is here.
+		if (GameTimer.SlowMotionValue != 1) {
+			DefineValues.speed = (float)ELNETROScenario.Instance.LvlParams.BlocksSpeed;
+			GameTimer.SlowMotionValue = 1;
+		}
 	}
 }

@@ -384,6 +384,7 @@ public class SawBlockScript : MonoBehaviour {
 		
 		blockDirection = direction;
 		blockState = BLOCKS_STATE.BS_DYNAMIC;
+		needSound = true;
 	}
 	
 	public void SetSwipingBlockLayer() {

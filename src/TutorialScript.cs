@@ -45,6 +45,7 @@ public class TutorialScript : MonoBehaviour {
 		if (ht != null) {
 			string boolNum = (string)ht["boolNum"];	
 			anim.SetBool(boolNum,true);
+			animatorEnabled = true;
 		} else {
 			animatorEnabled = false;	
 		}

@@ -329,6 +329,8 @@ public class UniversalPopupControllerScript : MonoBehaviour
     /// </summary>
     void OnNeedToGetGift(bool refillBombBuster, bool refillSlowerBuster) 
     {
+        // The gift answers no refill request, so closing it calls back none.
+        globalResultDelegate = null;
         ShowSimpleMessage("GiftRefilledBoosters", new UP_BUTTON_TYPE[]{ UP_BUTTON_TYPE.UP_MID });
     }
 

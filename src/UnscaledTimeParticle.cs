@@ -11,5 +11,10 @@ public class UnscaledTimeParticle : MonoBehaviour
             // Simulate with restart false continues from the current state.
             GetComponent<ParticleSystem>().Simulate(Time.unscaledDeltaTime, true, false);
         }
+        else if (GetComponent<ParticleSystem>().isPaused)
+        {
+            // Simulate leaves the system paused; it plays on once time runs again.
+            GetComponent<ParticleSystem>().Play();
+        }
     }
 }

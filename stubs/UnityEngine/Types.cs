@@ -348,11 +348,14 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		[NonSerialized] bool playing;
 		[NonSerialized] bool awake;
+		[NonSerialized] bool paused;
 		public bool isPlaying { get { return (playOnAwake && !awake) || playing; } }
-		public void Play() { awake = playing = true; }
-		public void Pause() { awake = true; playing = false; }
-		public void Stop() { Pause(); }
-		public void Simulate(float t, bool withChildren, bool restart) { }
+		public bool isPaused { get { return paused; } }
+		public void Play() { awake = playing = true; paused = false; }
+		public void Pause() { awake = true; playing = false; paused = true; }
+		public void Stop() { Pause(); paused = false; }
+		// As in the engine, simulating leaves the system paused.
+		public void Simulate(float t, bool withChildren, bool restart) { Pause(); }
 	}
 
 	public class AudioSource : Behaviour

@@ -87,7 +87,8 @@ public class BoosterTests : Play
 		// The first throw starts the flow of blocks (the next comes in 4 s); the tutorial's hint plays after it.
 		Do("click BombBooster", Cell(4, 5), "wait 1", Up(3, 3), "wait 1.6", "click SlowerBooster", Cell(0, 0), Up(4, 3), "wait 1.5");
 		Assert.NotNull(Find("WinHub"));
-		Assert.Equal(DefineValues.slowMotionMult, GameTimer.SlowMotionValue);
+		Assert.Equal(1, GameTimer.SlowMotionValue);
+		Assert.Equal((float)ELNETROScenario.Instance.LvlParams.BlocksSpeed, DefineValues.speed);
 		Assert.InRange((double)ELNETROScenario.Instance.GetUserDataLevelParams(15)["bestTime"], Shown(), Shown() + 0.05);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -174,6 +175,9 @@ public class BoosterTests : Play
 		// The free bomb was given and used up.
 		Stock(6, 0, 0);
 		ELNETROScenario.Instance.tryRefillBoosterBomb(true);
+		// A refill asked for while boosters are left answers at once, and once only.
+		int answers = 0;
+		UniversalPopupEventsPull.Instance.PublishRefillBombBoosters(0, r => answers++);
 		ELNETROScenario.Instance.BoosterBombCount = 0;
 		ELNETROUserDefaults defaults = ELNETROUserDefaults.standardUserDefaults;
 		Assert.Contains("Notification scheduled", Do("focus off"));
@@ -193,6 +197,7 @@ public class BoosterTests : Play
 		Assert.Equal(0, ELNETROScenario.Instance.BoosterSlowerCount);
 		Do("click Mid", "wait 1");
 		Assert.Null(Find("universalPopupHub"));
+		Assert.Equal(1, answers);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

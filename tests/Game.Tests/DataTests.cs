@@ -59,9 +59,13 @@ public class DataTests : Play
 		d.setObjectForKey("fxMute", true);
 		d.setObjectForKey("nextGiftTime", 45000.5);
 		d.synchronize();
+		// Set through one access and written through the next.
+		ELNETROUserDefaults.standardUserDefaults.setObjectForKey("countUsed", 4);
+		ELNETROUserDefaults.standardUserDefaults.synchronize();
 		Fresh2();
 		Assert.Equal(true, ELNETROUserDefaults.standardUserDefaults.objectForKey("fxMute"));
 		Assert.Equal(45000.5, ELNETROUserDefaults.standardUserDefaults.objectForKey("nextGiftTime"));
+		Assert.Equal(4, ELNETROUserDefaults.standardUserDefaults.objectForKey("countUsed"));
 	}
 
 	// The same data folder, read by a new process.
@@ -112,5 +116,12 @@ public class DataTests : Play
 		Assert.Equal(SYNC_DATA_RESULT.SDR_NO_MONEY, answer);
 		ELNETROSocial.Instance.SynchronizeUserDataWithFriends(ELNETROScenario.Instance.UserData, (r, profile) => answer = r, currency);
 		Assert.Equal(SYNC_DATA_RESULT.SDR_OK, answer);
+
+		// The profile as the game holds it, booster counts included, is taken back whole.
+		ELNETROScenario s = ELNETROScenario.Instance;
+		s.BoosterBombCount = 2;
+		s.SetProfileFacebookID(s.GetProfileFacebookID("7"));
+		s.UserData = s.UserData;
+		Assert.Equal(2, new ELNETROScenario().BoosterBombCount);
 	}
 }

@@ -181,6 +181,7 @@ public class GameSceneTests : Play
 		Do("key escape", "wait 1");
 		Assert.Null(Find("PauseHub"));
 		Assert.Equal(1, Time.timeScale);
+		Assert.False(Find("Fader").GetComponent<BoxCollider>().enabled);
 		Do("focus off", "focus on", "wait 1");
 		Assert.NotNull(Find("PauseHub"));
 		Do("click Resume", "wait 1", "key escape", "wait 1");

@@ -113,6 +113,9 @@ public class MapTests : Play
 		Do("click Back", "wait 1");
 		Assert.Null(Find("infoHub"));
 		Assert.NotNull(Find("Info"));
+		Do("click Info", "wait 1", "key escape", "wait 1");
+		Assert.Null(Find("infoHub"));
+		Assert.Null(Find("universalPopupHub"));
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -68,7 +68,7 @@ public class OtherScenesTests : Play
 		// The constructor publishes its list once at start; export refills it. Start would drop a subscriber made before it.
 		ArrayList exported = null;
 		Fresh();
-		ConstructorEventsPull.Instance.SubscibeUpdate(list => exported = list);
+		ConstructorEventsPull.Instance.SubscibeUpdate(list => exported = exported ?? list);
 		Player.Start("--data", Data, "--scene", "5");
 		Do("click Select BT_BOMB", "click 3_5", "click 0_0", "click 0_0", "click Select BT_SAW", "click 3_5");
 		Assert.Equal("BT_SAW(Clone)", Find("3_5").transform.Find("BlockHolder").GetChild(0).name);
@@ -77,6 +77,11 @@ public class OtherScenesTests : Play
 		string shown = Do("click ShowNumbers", "show");
 		Assert.Contains("BT_SAW(Clone) \"3\"", shown);
 		Assert.DoesNotContain("BlockFore [BT_SAW]", shown);
+
+		// An update that has no block for a cell empties it.
+		ConstructorEventsPull.Instance.PublishUpdate(new ArrayList { new ConstructedBlock(BLOCKS_TYPE.BT_BOMB, new BlockPoint(0, 7)) });
+		Assert.Equal(BLOCKS_TYPE.BT_EMPTY, Find("3_5").GetComponent<BlockPointController>().blockType);
+		Do("click Select BT_BOMB", "click 0_0", "click Select BT_SAW", "click 3_5");
 
 		Do("click Export");
 		Assert.Equal(2, Application.loadedLevel);

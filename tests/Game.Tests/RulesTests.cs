@@ -28,6 +28,8 @@ public class RulesTests
 		Assert.Equal(new Vector2(0, 0), DefineValues.DirectToVector2(BLOCKS_DIRECTION.D_FIXED));
 		Assert.Equal(new BlockPoint(2, 8), DefineValues.DirectToLastPoint(new BlockPoint(2, 5), BLOCKS_DIRECTION.D_TOP));
 		Assert.Equal(new BlockPoint(1, 5), DefineValues.DirectToBehindPoint(new BlockPoint(2, 5), BLOCKS_DIRECTION.D_LEFT));
+		// The 720x1280 screen has the base aspect.
+		Assert.Equal(1f, CameraParams.ScreenRate, 3);
 	}
 
 	static GameObject Block(int x, int y, int layer, string tag = "Untagged")
