@@ -16,7 +16,7 @@ public struct BlockDistance
 /// <summary>
 /// Sorts BlockDistance entries by ascending distance; throws if an item is not a BlockDistance.
 /// </summary>
-public class myReverserClass : IComparer  {
+public class BlockDistanceComparer : IComparer  {
 
 	int IComparer.Compare(object x, object y)  {
 		BlockDistance xp = (BlockDistance)x;

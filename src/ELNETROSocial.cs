@@ -5,7 +5,7 @@ using Prime31;
 
 /// <summary>
 /// The social service: signs in through Facebook and syncs the profile with the game's server, which answers the
-/// friends' results per level and the leaderboard. Rows are {fb_id, num, name, hiScore}, sorted by IUserFB.
+/// friends' results per level and the leaderboard. Rows are {fb_id, num, name, hiScore}, sorted by FBUserComparer.
 /// </summary>
 public class ELNETROSocial
 {
@@ -224,7 +224,7 @@ public class ELNETROSocial
 
 	private static void Order(ArrayList rows)
 	{
-		rows.Sort(new IUserFB());
+		rows.Sort(new FBUserComparer());
 		for (int i = 0; i < rows.Count; i++)
 		{
 			(rows[i] as Hashtable)["num"] = i + 1;

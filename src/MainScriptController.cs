@@ -286,10 +286,10 @@ public class MainScriptController : MonoBehaviour {
 			}
 		}
 
-		IComparer reverserComparer = new myReverserClass();
-		// Sorted with myReverserClass. The first candidate that passes the checks below is swiped,
+		IComparer distanceComparer = new BlockDistanceComparer();
+		// Sorted with BlockDistanceComparer. The first candidate that passes the checks below is swiped,
 		// and the loop then stops at the break.
-		distanceList.Sort( reverserComparer );
+		distanceList.Sort( distanceComparer );
 
 		if (distanceList.Count > 0) {
 			for (int i = 0; i < distanceList.Count; i++) {

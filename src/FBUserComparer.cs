@@ -7,9 +7,9 @@ using System.Collections;
 /// Orders friend entries by hiScore descending, then by fb_id ascending as a tie-break so equal
 /// scores sort stably. Missing keys convert to 0 and to an empty string.
 /// </summary>
-public class IUserFB : IComparer
+public class FBUserComparer : IComparer
 {
-	public IUserFB()
+	public FBUserComparer()
 	{}
 	
 	int IComparer.Compare(object x, object y)  {
