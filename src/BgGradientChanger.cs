@@ -11,7 +11,7 @@ public class BgGradientChanger : MonoBehaviour {
     float timeStart;
     public float duration = 10f;
 
-    Gradient g;
+    Gradient currentGradient;
     float lerp;
 
     MeshRenderer sRender;
@@ -29,24 +29,24 @@ public class BgGradientChanger : MonoBehaviour {
         if(bgType == BG_TYPES.BG_LEVEL) {
             // Out-of-range level types keep the previous gradient, but the timer still restarts.
             if(lType < gArray.Length) {
-                g = gArray[lType];
+                currentGradient = gArray[lType];
             }  
         } else if(bgType == BG_TYPES.BG_WIN) {
             GradientColorKey[] colorKey = winGradient.colorKeys;
             // Win and fail gradients start from the color currently on screen, so the switch has
             // no jump.
-            colorKey[0].color = g.Evaluate(lerp);
+            colorKey[0].color = currentGradient.Evaluate(lerp);
             winGradient.SetKeys(colorKey, winGradient.alphaKeys);
-            g = winGradient;
+            currentGradient = winGradient;
         } else if(bgType == BG_TYPES.BG_FAIL) {
             GradientColorKey[] colorKey = failGradient.colorKeys;
-            colorKey[0].color = g.Evaluate(lerp);
+            colorKey[0].color = currentGradient.Evaluate(lerp);
             failGradient.SetKeys(colorKey, failGradient.alphaKeys);
-            g = failGradient;
+            currentGradient = failGradient;
         }
 
         // Every event restarts the cycle from lerp 0, once a gradient is chosen.
-        if(g != null) {
+        if(currentGradient != null) {
             timeStart = Time.time;
         }
     }
@@ -55,7 +55,7 @@ public class BgGradientChanger : MonoBehaviour {
         if(timeStart != -1) {
             // Goes 0 to 1 over duration seconds and back. With duration 10, at 15 s lerp is 0.5.
             lerp = Mathf.PingPong(Time.time - timeStart, duration) / duration;
-            sRender.material.SetColor("_TopColor", g.Evaluate(lerp));
+            sRender.material.SetColor("_TopColor", currentGradient.Evaluate(lerp));
         }
     }
 }

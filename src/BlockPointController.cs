@@ -50,12 +50,12 @@ public class BlockPointController : MonoBehaviour {
         }
         blockType = BLOCKS_TYPE.BT_EMPTY;
 
-        foreach(ConstructedBlock c in list) {
-            if(c.point.Compare(bp)) {
-                blockType = c.type;
+        foreach(ConstructedBlock block in list) {
+            if(block.point.Compare(bp)) {
+                blockType = block.type;
                 GameObject prefab = _constructorController.BlockPrefabs(blockType);
                 Vector3 pos = blockHolder.transform.position;
-                GameObject blockInstance = GameObject.Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+                GameObject blockInstance = GameObject.Instantiate(prefab, pos, Quaternion.identity);
                 blockInstance.transform.SetParent(blockHolder.transform);
                 // Resets scale after parenting to the holder.
                 blockInstance.transform.localScale = new Vector3(1, 1, 1);
@@ -85,7 +85,7 @@ public class BlockPointController : MonoBehaviour {
         // BT_EMPTY is instantiated too, so BlockPrefabs must return a prefab for it.
         GameObject prefab = _constructorController.BlockPrefabs(blockType);
         Vector3 pos = blockHolder.transform.position;
-        GameObject blockInstance = GameObject.Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+        GameObject blockInstance = GameObject.Instantiate(prefab, pos, Quaternion.identity);
         blockInstance.transform.SetParent(blockHolder.transform);
         blockInstance.transform.localScale = new Vector3(1, 1, 1);
     }

@@ -25,7 +25,7 @@ public class BlockSelectorController : MonoBehaviour {
         // Builds one preview of this selector's type, once at start.
         GameObject prefab = _constructorController.BlockPrefabs(blockType);
         Vector3 pos = blockHolder.transform.position;
-        GameObject blockInstance = GameObject.Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+        GameObject blockInstance = GameObject.Instantiate(prefab, pos, Quaternion.identity);
         blockInstance.transform.SetParent(blockHolder.transform);
     }
 	

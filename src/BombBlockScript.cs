@@ -181,9 +181,9 @@ public class BombBlockScript : MonoBehaviour
 									// Only a block in the cell directly past the arrow counts; any
 									// farther hit leaves behindBlockLayer empty.
 									BlockPoint directBehindPoint = DefineValues.DirectToBehindPoint(arrowPoint, blockDirection);
-									BlockPoint point2 = DefineValues.PosToBlockPoint(hits[1].collider.gameObject.transform.position);
+									BlockPoint hitPoint = DefineValues.PosToBlockPoint(hits[1].collider.gameObject.transform.position);
 
-									if (directBehindPoint.Equals(point2))
+									if (directBehindPoint.Equals(hitPoint))
 									{
 										// блок сразу за стрелкой
 										behindBlockLayer = hits[1].collider.gameObject.layer;
@@ -326,9 +326,9 @@ public class BombBlockScript : MonoBehaviour
 			time = time + (Time.fixedDeltaTime * DefineValues.fieldWidth / (DefineValues.speed * distance));
 
 			// сравниваем положение блока с позицией для проверки положения
-			bool val = DefineValues.ToleranceEqual(transform.position, targetPosition, 3);
+			bool isTarget = DefineValues.ToleranceEqual(transform.position, targetPosition, 3);
 
-			if (val)
+			if (isTarget)
 			{
 				// блок встал на место
 				gameObject.transform.position = new Vector3(targetPosition.x, targetPosition.y);

@@ -27,9 +27,9 @@ public static class CameraParams
 			baseWidth = 768;
 
 		// The base aspect: 1280/720 gives about 1.78 and 1280/768 about 1.67.
-		float scrAspectD = (float)baseHeight / baseWidth;
+		float baseAspect = (float)baseHeight / baseWidth;
 
-		scrRate = scrAspect / scrAspectD;
+		scrRate = scrAspect / baseAspect;
 
 		// Tier is chosen by pixel width alone: above 800 gets 300x art, above 480 gets 150x, the
 		// rest 100x.
@@ -44,7 +44,7 @@ public static class CameraParams
 
 		// Half the view height in world units at base width, e.g. 1920x1080 gives aspect 1.778 and
 		// size 1.778*720/2 = 640.
-		orthographicSize	= (scrAspect * (float)(baseWidth)/ 2.0f);
+		orthographicSize	= (scrAspect * baseWidth/ 2.0f);
 	}
 
 	public static float OrthographicSize

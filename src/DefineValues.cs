@@ -215,12 +215,7 @@ public static class DefineValues
 			return new Vector3(1, 1);
 		}
 
-        Vector3 value;
-        value.x = 0;
-        value.y = 0;
-        value.z = 0;
-
-        return value;
+		return new Vector3(0, 0, 0);
 	}
 
 	/// <summary>
@@ -231,72 +226,27 @@ public static class DefineValues
 	{
 		if (direct == BLOCKS_DIRECTION.D_LEFT)
 		{
-            Vector3 value;
-            value.x = 1;
-            value.y = 0;
-            value.z = 0;
-
-            return value;
+			return new Vector3(1, 0, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_RIGHT)
 		{
-            Vector3 value;
-            value.x = -1;
-            value.y = 0;
-            value.z = 0;
-
-            return value;
+			return new Vector3(-1, 0, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_TOP)
 		{
-            Vector3 value;
-            value.x = 0;
-            value.y = -1;
-            value.z = 0;
-
-            return value;
+			return new Vector3(0, -1, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_BOTTOM)
 		{
-            Vector3 value;
-            value.x = 0;
-            value.y = 1;
-            value.z = 0;
-
-			return value;
+			return new Vector3(0, 1, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_LB) {
-            Vector3 value;
-            value.x = 1;
-            value.y = 1;
-            value.z = 0;
-
-            return value;
+			return new Vector3(1, 1, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_LT) {
-            Vector3 value;
-            value.x = 1;
-            value.y = -1;
-            value.z = 0;
-
-            return value;
+			return new Vector3(1, -1, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_RB) {
-            Vector3 value;
-            value.x = -1;
-            value.y = 1;
-            value.z = 0;
-
-            return value;
+			return new Vector3(-1, 1, 0);
 		} else if (direct == BLOCKS_DIRECTION.D_RT) {
-            Vector3 value;
-            value.x = -1;
-            value.y = -1;
-            value.z = 0;
-
-            return value;
+			return new Vector3(-1, -1, 0);
 		}
 
-        Vector3 result;
-        result.x = 0;
-        result.y = 0;
-        result.z = 0;
-
-        return result;
+		return new Vector3(0, 0, 0);
 	}
 
 	public static BlockPoint DirectToBlockPoint(BLOCKS_DIRECTION direct)
@@ -397,8 +347,7 @@ public static class DefineValues
 	// Postion for moving block in sidePtr
 	public static Vector3 DirectToSidePos(Vector3 pos, BLOCKS_DIRECTION direct)
 	{
-        Vector3 value;
-        value = pos;
+        Vector3 value = pos;
 
 		if (direct == BLOCKS_DIRECTION.D_LEFT)
 		{
@@ -421,7 +370,7 @@ public static class DefineValues
 	{
         // Relies on the diagonal values being declared in a contiguous range from D_LB to D_RT in
         // BLOCKS_DIRECTION.
-        if ((int)direct >= (int)BLOCKS_DIRECTION.D_LB && (int)direct <= (int)BLOCKS_DIRECTION.D_RT)
+        if (direct >= BLOCKS_DIRECTION.D_LB && direct <= BLOCKS_DIRECTION.D_RT)
         {
             return true;
         }
@@ -530,28 +479,13 @@ public static class DefineValues
 
 		if (direction == BLOCKS_DIRECTION.D_LEFT)
 		{
-            Vector3 value;
-            value.x = 0;
-            value.y = 0;
-            value.z = 90;
-
-            result = Quaternion.Euler(value);
+			result = Quaternion.Euler(new Vector3(0, 0, 90));
 		} else if (direction == BLOCKS_DIRECTION.D_RIGHT)
 		{
-            Vector3 value;
-            value.x = 0;
-            value.y = 0;
-            value.z = -90;
-
-            result = Quaternion.Euler(value);
+			result = Quaternion.Euler(new Vector3(0, 0, -90));
 		}  else if (direction == BLOCKS_DIRECTION.D_BOTTOM)
 		{
-            Vector3 value;
-            value.x = 0;
-            value.y = 0;
-            value.z = 180;
-
-            result = Quaternion.Euler(value);
+			result = Quaternion.Euler(new Vector3(0, 0, 180));
 		}
 
         return result;

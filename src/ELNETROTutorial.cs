@@ -15,90 +15,90 @@ public static class ELNETROTutorial {
 	static ELNETROTutorial() {
 		tutorialsParams = new ArrayList();
 		{
-			ArrayList arrl = new ArrayList();
+			ArrayList steps = new ArrayList();
 			
-			Hashtable block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(4,3));
-			block1.Add("direction",BLOCKS_DIRECTION.D_BOTTOM);
-			block1.Add("boolNum","move01-01");
-			arrl.Add(block1);
+			Hashtable step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(4,3));
+			step.Add("direction",BLOCKS_DIRECTION.D_BOTTOM);
+			step.Add("boolNum","move01-01");
+			steps.Add(step);
 			
-			block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(4,5));
-			block1.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
-			block1.Add("boolNum","move01-02");
-			arrl.Add(block1);
+			step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(4,5));
+			step.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
+			step.Add("boolNum","move01-02");
+			steps.Add(step);
 			
-			block1 = new Hashtable();
-			block1.Add("isfree",1);
-			block1.Add("boolNum","move01-03");
-			block1.Add("position",new BlockPoint(4,5));
-			block1.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
-			arrl.Add(block1);
+			step = new Hashtable();
+			step.Add("isfree",1);
+			step.Add("boolNum","move01-03");
+			step.Add("position",new BlockPoint(4,5));
+			step.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
+			steps.Add(step);
 
-			tutorialsParams.Add(arrl);
+			tutorialsParams.Add(steps);
 		}
 		
 		{
-			ArrayList arrl = new ArrayList();
+			ArrayList steps = new ArrayList();
 			
-			Hashtable block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(4,3));
-			block1.Add("direction",BLOCKS_DIRECTION.D_BOTTOM);
-			block1.Add("boolNum","move02-01");
-			arrl.Add(block1);
+			Hashtable step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(4,3));
+			step.Add("direction",BLOCKS_DIRECTION.D_BOTTOM);
+			step.Add("boolNum","move02-01");
+			steps.Add(step);
 			
-			block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(3,3));
-			block1.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
-			block1.Add("boolNum","move02-02");
-			arrl.Add(block1);
+			step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(3,3));
+			step.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
+			step.Add("boolNum","move02-02");
+			steps.Add(step);
 			
-			block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(3,4));
-			block1.Add("direction",BLOCKS_DIRECTION.D_BOTTOM);
-			block1.Add("boolNum","move02-03");
-			arrl.Add(block1);
+			step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(3,4));
+			step.Add("direction",BLOCKS_DIRECTION.D_BOTTOM);
+			step.Add("boolNum","move02-03");
+			steps.Add(step);
 			
-			tutorialsParams.Add(arrl);
+			tutorialsParams.Add(steps);
 		}
 
 		{
-			ArrayList arrl = new ArrayList();
+			ArrayList steps = new ArrayList();
 			
-			Hashtable block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(2,4));
-			block1.Add("direction",BLOCKS_DIRECTION.D_LEFT);
-			block1.Add("boolNum","move03-01");
-			arrl.Add(block1);
+			Hashtable step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(2,4));
+			step.Add("direction",BLOCKS_DIRECTION.D_LEFT);
+			step.Add("boolNum","move03-01");
+			steps.Add(step);
 			
-			block1 = new Hashtable();
-			block1.Add("isfree",0);
-			block1.Add("position",new BlockPoint(5,2));
-			block1.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
-			block1.Add("boolNum","move03-02");
-			arrl.Add(block1);
+			step = new Hashtable();
+			step.Add("isfree",0);
+			step.Add("position",new BlockPoint(5,2));
+			step.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
+			step.Add("boolNum","move03-02");
+			steps.Add(step);
 			
-			tutorialsParams.Add(arrl);
+			tutorialsParams.Add(steps);
 		}
 		
 		{
-			ArrayList arrl = new ArrayList();
+			ArrayList steps = new ArrayList();
 			
-			Hashtable block1 = new Hashtable();
-			block1.Add("isfree",1);
-			block1.Add("boolNum","fixedBlocks");
-			block1.Add("position",new BlockPoint(4,5));
-			block1.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
-			arrl.Add(block1);
+			Hashtable step = new Hashtable();
+			step.Add("isfree",1);
+			step.Add("boolNum","fixedBlocks");
+			step.Add("position",new BlockPoint(4,5));
+			step.Add("direction",BLOCKS_DIRECTION.D_RIGHT);
+			steps.Add(step);
 			
-			tutorialsParams.Add(arrl);
+			tutorialsParams.Add(steps);
 		}
 		
 		
@@ -115,8 +115,8 @@ public static class ELNETROTutorial {
 			return null;
 		}
 		
-		ArrayList arrl = tutorialsParams[tutorialNum] as ArrayList;
-		return arrl[swipingStep] as Hashtable;
+		ArrayList steps = tutorialsParams[tutorialNum] as ArrayList;
+		return steps[swipingStep] as Hashtable;
 	}
 	
 	/// <summary>
@@ -177,15 +177,15 @@ public static class ELNETROTutorial {
 
 		
 		
-		Hashtable arr = getCurrSwipeParams();
+		Hashtable step = getCurrSwipeParams();
 		
-		int isfree = (int)arr["isfree"];
+		int isfree = (int)step["isfree"];
 		if (isfree == 1) {
 			return true;
 		}
 		
-		BlockPoint bp = (BlockPoint)arr["position"];
-		BLOCKS_DIRECTION direction = (BLOCKS_DIRECTION)arr["direction"];
+		BlockPoint bp = (BlockPoint)step["position"];
+		BLOCKS_DIRECTION direction = (BLOCKS_DIRECTION)step["direction"];
 
 		// The position is compared with ==, so BlockPoint equality decides the match.
 		if ( (pos == bp) && (dir == direction)) {
@@ -204,9 +204,9 @@ public static class ELNETROTutorial {
 			return false;
 		}
 		
-		ArrayList arrl = tutorialsParams[tutorialNum] as ArrayList;
+		ArrayList steps = tutorialsParams[tutorialNum] as ArrayList;
 		swipingStep++;
-		if (swipingStep >= arrl.Count) {
+		if (swipingStep >= steps.Count) {
 			swipingStep = -1;
 			isAnimation = true;
 			AnimationEventsPull.PublishTutorialAnimationStart(getCurrSwipeParams());

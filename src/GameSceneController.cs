@@ -487,9 +487,9 @@ public class GameSceneController : MonoBehaviour
     {
 		// Setting gameOver stops the focus handler from opening pause over the end screens.
 		gameOver = true;
-        GameObject particleCad = GameObject.Find("SlowmoParticles");
-        if (particleCad != null)
-            Destroy(particleCad);
+        GameObject slowmoParticles = GameObject.Find("SlowmoParticles");
+        if (slowmoParticles != null)
+            Destroy(slowmoParticles);
 
         EventsPull.Instance.PublishUniversal(1);
         SoundsEventsPull.Instance.PublishStopMusic(true);
@@ -596,15 +596,15 @@ public class GameSceneController : MonoBehaviour
         {
             if (GameTimer.isStarted)
             {
-                int d = (int)(GameTimer.MaxValue - GameTimer.Value);
+                int secondsLeft = (int)(GameTimer.MaxValue - GameTimer.Value);
                 // The counter pulses once as the remaining whole seconds reach 30, 15, 5 and 0;
                 // visibleValue prevents repeat triggers across ticks within the same second, e.g.
                 // 15.9 and 15.2 both truncate to 15.
-                bool flag = d == 0 || d == 5 || d == 15 || d == 30;
+                bool isPulseSecond = secondsLeft == 0 || secondsLeft == 5 || secondsLeft == 15 || secondsLeft == 30;
                 
-                if (flag && (d != visibleValue))
+                if (isPulseSecond && (secondsLeft != visibleValue))
                 {
-                    visibleValue = d;
+                    visibleValue = secondsLeft;
                     counterAnimator.SetTrigger("isShown");
                 }
             }

@@ -71,8 +71,7 @@ public static class GameTimer {
     public static bool isFinish { 
         get { 
             // Reading Value is what updates finish, so this read must stay.
-            var v = Value;
-            v -= v;
+            _ = Value;
             return finish;
         } 
     }

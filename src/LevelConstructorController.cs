@@ -54,26 +54,26 @@ public class LevelConstructorController : MonoBehaviour
 
 		// Minus one marks the level as coming from the editor rather than a numbered level.
 		ELNETROScenario.Instance.CurrentLevel = -1;
-		Application.LoadLevel( 2 );
+		Application.LoadLevel( (int)SCENES_LIST.SL_GAME_SCENE );
 	}
 
-	private bool trig = false;
+	private bool numbersShown = false;
 
 	public void ShowNumbers()
 	{
 		// Each call flips between showing text labels and showing the block foreground.
-		trig = !trig;
+		numbersShown = !numbersShown;
 
-		GameObject[] tt = GameObject.FindGameObjectsWithTag("constrBlock");
-		foreach (GameObject go in tt)
+		GameObject[] constructorBlocks = GameObject.FindGameObjectsWithTag("constrBlock");
+		foreach (GameObject go in constructorBlocks)
 		{
 			Text text = go.GetComponent<Text>();
 			if( text != null )
-				text.enabled = trig;
+				text.enabled = numbersShown;
 
-			Transform tf = go.transform.FindChild("BlockFore");
-			if(tf != null)
-				tf.gameObject.SetActive(!trig);
+			Transform blockFore = go.transform.FindChild("BlockFore");
+			if(blockFore != null)
+				blockFore.gameObject.SetActive(!numbersShown);
 		}
 
 

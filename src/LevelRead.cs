@@ -58,8 +58,7 @@ public class LevelRead : MonoBehaviour
 		ArrayList DynamicMatrix = new ArrayList();
 		BlockPoint point;
 
-		bool isboss = ELNETROScenario.Instance.LvlParams.BossLevel ;
-		if(isboss)
+		if(ELNETROScenario.Instance.LvlParams.BossLevel)
 		{
 			// Overwrites the serialized field, so after any boss level every later read spawns the
 			// boss prefab as the alien, even on non-boss levels.

@@ -162,7 +162,7 @@ public class MainScriptController : MonoBehaviour {
 				EventsPull.Instance.PublishSetSlowMotion();
 
 				//Вспышка.
-				GameObject slowmoParticles = (GameObject)Object.Instantiate(slowmoParticlesPrefab);
+				GameObject slowmoParticles = Object.Instantiate(slowmoParticlesPrefab);
 				// The null check comes after the name and scale have already been set, so it
 				// cannot guard those two lines.
 				slowmoParticles.name = "SlowmoParticles";
@@ -524,7 +524,7 @@ public class MainScriptController : MonoBehaviour {
 					if (blockInPool != null) {
 						Object.Destroy (blockInPool);
 					}
-					GameObject blockPrefabClone = (GameObject)Object.Instantiate(blockPrefab);
+					GameObject blockPrefabClone = Object.Instantiate(blockPrefab);
 					blockPrefabClone.transform.localScale = Vector3.one;
 					if(blockPrefabClone != null) {
 						blockPrefabClone.transform.parent = fieldObject.transform;
@@ -606,8 +606,8 @@ public class MainScriptController : MonoBehaviour {
 	IEnumerator CoroutineEndOfFame() {
 		// The win is confirmed only once no bomb, saw or alien tagged objects remain in the scene,
 		// which lets their destroy animations finish. This is checked every 0.3 seconds.
-		bool whileBool = true;
-		while (whileBool) {
+		bool waitingForBlocks = true;
+		while (waitingForBlocks) {
 			GameObject bomb = GameObject.FindWithTag("bombBlock");
 			GameObject saw  = GameObject.FindWithTag("sawBlock");
 			GameObject alien = GameObject.FindWithTag("alienBlock");
@@ -618,7 +618,7 @@ public class MainScriptController : MonoBehaviour {
 				//Отправляем сообщение о выигрыше.
 				EventsPull.Instance.PublishGameOver(true);
 				ELNETROLog.ShowMessage (MESSAGE_TYPE.MT_WARNING, "Выигрыш. Игра закончена. staticCount: " + ObjectsMatrix.Instance.StaticObjectsCount.ToString());
-				whileBool = false;
+				waitingForBlocks = false;
 			}
 			yield return new WaitForSeconds (0.3f);
 		}

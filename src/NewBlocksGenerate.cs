@@ -55,7 +55,7 @@ public class NewBlocksGenerate : MonoBehaviour {
 	
 	private void OnGenerateNewBombBooster(BlockPoint pos) {
 		
-		GameObject go = Instantiate(boosterBombPrefab, new Vector3(0, 0, 50), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(boosterBombPrefab, new Vector3(0, 0, 50), Quaternion.identity);
 		go.transform.localScale = Vector3.one;
 		go.transform.parent = fieldObject.transform;
 		go.GetComponent<BoosterBompScript>().Position = pos;
@@ -133,8 +133,7 @@ public class NewBlocksGenerate : MonoBehaviour {
 		// The entry cell counts as free only when it holds neither a static element nor an arrow
 		// element.
 		if (ObjectsMatrix.Instance.GetStaticElement(point) == null) {
-			GameObject go = ObjectsMatrix.Instance.GetArrowElement(point);
-			if (go == null) {
+			if (ObjectsMatrix.Instance.GetArrowElement(point) == null) {
 				return true;
 			} else {
 				return false;
@@ -180,7 +179,7 @@ public class NewBlocksGenerate : MonoBehaviour {
 		if (ObjectsMatrix.Instance.GetFreePosition(out direction, out pos)) {
 			GameObject prefab = Chance();
 			
-			newBlock = Instantiate(prefab, new Vector3(0, 0, 50), Quaternion.identity) as GameObject;
+			newBlock = Instantiate(prefab, new Vector3(0, 0, 50), Quaternion.identity);
 			newBlock.transform.localScale = Vector3.one;
 			newBlock.transform.parent = fieldObject.transform;
 			
@@ -207,7 +206,7 @@ public class NewBlocksGenerate : MonoBehaviour {
 	/// one block spawns.
 	/// </summary>
 	private void GenerateDoubleBlocks() {
-		int firstPos = -1;
+		int curPos = -1;
 		BLOCKS_DIRECTION curDirection, firstDirection, secondDirection;
 		GameObject firstPrefab, secondPrefab;
 		int firstPosition, secondPosition;
@@ -215,20 +214,20 @@ public class NewBlocksGenerate : MonoBehaviour {
 		secondDirection = firstDirection = curDirection = BLOCKS_DIRECTION.D_FIXED;
 		secondPrefab = firstPrefab = null;
 		
-		if (ObjectsMatrix.Instance.GetFreePosition(out curDirection, out firstPos)) {
+		if (ObjectsMatrix.Instance.GetFreePosition(out curDirection, out curPos)) {
 			firstDirection = curDirection;
-			firstPosition = firstPos;
+			firstPosition = curPos;
 			
 			firstPrefab = Chance();
 			curDirection =  DefineValues.GetReverseDirection(curDirection);
-			if (isFreePosition(curDirection, firstPos)) {
+			if (isFreePosition(curDirection, curPos)) {
 				secondDirection = curDirection;
-				secondPosition = firstPos;
+				secondPosition = curPos;
 				secondPrefab = Chance();
 			} else {
-				if (ObjectsMatrix.Instance.GetFreePosition(firstDirection, firstPosition, out curDirection, out firstPos)) {
+				if (ObjectsMatrix.Instance.GetFreePosition(firstDirection, firstPosition, out curDirection, out curPos)) {
 					secondDirection = curDirection;
-					secondPosition = firstPos;
+					secondPosition = curPos;
 					
 					secondPrefab = Chance();
 				}
@@ -236,7 +235,7 @@ public class NewBlocksGenerate : MonoBehaviour {
 			
 			bool res;
 			if (firstPrefab != null) {
-				newBlock = Instantiate(firstPrefab, new Vector3(0, 0, 50), Quaternion.identity) as GameObject;
+				newBlock = Instantiate(firstPrefab, new Vector3(0, 0, 50), Quaternion.identity);
 				newBlock.transform.localScale = Vector3.one;
 				newBlock.transform.parent = fieldObject.transform;
 				
@@ -259,7 +258,7 @@ public class NewBlocksGenerate : MonoBehaviour {
 			if (secondPrefab != null) {
 				// Unlike the first block, this one's local scale is not reset to one after
 				// instantiation.
-				newBlock = Instantiate(secondPrefab, new Vector3(0, 0, 50), Quaternion.identity) as GameObject;
+				newBlock = Instantiate(secondPrefab, new Vector3(0, 0, 50), Quaternion.identity);
 				newBlock.transform.parent = fieldObject.transform;
 				
 				res = false;

@@ -26,23 +26,23 @@ public class ObjectsMatrix
 		// With no counted static blocks the old border list is kept unchanged.
 		if (_staticObjectsCount == 0) return;
 		// The ±100 sentinels assume grid sides under 100; the first occupied cell replaces them.
-		BlockRect st = new BlockRect(100, 100, -100, -100);
+		BlockRect bounds = new BlockRect(100, 100, -100, -100);
 		for (int i = 0; i < xCount; i++) 
 		{
 			for (int j = 0; j < yCount; j++) 
 			{
 				if ((blocksArray[i, j] != null) || (GetArrowElement(new BlockPoint(i, j)) != null)) 
 				{
-					if (i < st.xl) st.xl = i;
-					if (i > st.xr) st.xr = i;
-					if (j < st.yb) st.yb = j;
-					if (j > st.yt) st.yt = j;
+					if (i < bounds.xl) bounds.xl = i;
+					if (i > bounds.xr) bounds.xr = i;
+					if (j < bounds.yb) bounds.yb = j;
+					if (j > bounds.yt) bounds.yt = j;
 				}
 			}
 		}
 		freeBorderArray = new ArrayList();
 		Hashtable fStep;
-		for (int i = st.xl; i <= st.xr; i++)
+		for (int i = bounds.xl; i <= bounds.xr; i++)
 		{
 			// A free cell in the bottom row gets D_TOP, the direction a new block enters from
 			// there, and the top row gets D_BOTTOM.
@@ -63,7 +63,7 @@ public class ObjectsMatrix
 		}		
 		// Left and right columns use the same rule: the left edge gets D_RIGHT and the right edge
 		// D_LEFT.
-		for (int i = st.yb; i <= st.yt; i++)
+		for (int i = bounds.yb; i <= bounds.yt; i++)
 		{
 			if ((blocksArray[0, i] == null) && (GetArrowElement(new BlockPoint(0, i)) == null))
 			{

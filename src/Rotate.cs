@@ -6,11 +6,11 @@ public class Rotate : MonoBehaviour
 	public float speedRotation = 10;
 	void Start()
 	{
-		Vector3 t = transform.eulerAngles;
+		Vector3 angles = transform.eulerAngles;
 
 		// Random start angle on x so copies do not spin in step.
-		t.x = Random.Range(0f,360f);
-		transform.eulerAngles = t;
+		angles.x = Random.Range(0f,360f);
+		transform.eulerAngles = angles;
 	}
 
 	void Update()

@@ -12,9 +12,9 @@ public class RotateSats : MonoBehaviour
 		transform.Rotate( Vector3.forward, startRotation );
 
 		// Gives minus 1 or plus 1, as the int Range excludes 2, picking a random spin direction.
-		int dream = (Random.Range( 0, 2 ) * 2 - 1);
+		int spinDirection = (Random.Range( 0, 2 ) * 2 - 1);
 		// Speed falls between half and double the base, so base 7 gives 3.5 to 14.
-		speedRotation = Random.Range( speedBase / 2, speedBase * 2 ) * dream;
+		speedRotation = Random.Range( speedBase / 2, speedBase * 2 ) * spinDirection;
 	}
 
 	void Update()

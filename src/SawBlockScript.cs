@@ -142,9 +142,9 @@ public class SawBlockScript : MonoBehaviour {
 							} else {
 								int layer = DefineValues.emptyLayer;
 								if (hits.Length > 1) {
-									BlockPoint point2 = DefineValues.DirectToBehindPoint(point, blockDirection);
-									BlockPoint point3 = DefineValues.PosToBlockPoint(hits[1].collider.gameObject.transform.position);
-									if (point2.Equals(point3)) {
+									BlockPoint directBehindPoint = DefineValues.DirectToBehindPoint(point, blockDirection);
+									BlockPoint hitPoint = DefineValues.PosToBlockPoint(hits[1].collider.gameObject.transform.position);
+									if (directBehindPoint.Equals(hitPoint)) {
 										layer = hits[1].collider.gameObject.layer;	
 									}
 								}
@@ -221,9 +221,9 @@ public class SawBlockScript : MonoBehaviour {
 
 							// A non-trap additional element on the snapped cell pushes the saw one
 							// more cell forward.
-							RaycastHit2D hit044 = Physics2D.Raycast(currentPosition, Vector2.zero, 0, layerMaskOnlyAdditional);
-							if (hit044.collider != null) {
-								if (DefineValues.TagToBlocksType(hit044.collider.gameObject.tag) != BLOCKS_TYPE.BT_TRAP) {
+							RaycastHit2D additionalHit = Physics2D.Raycast(currentPosition, Vector2.zero, 0, layerMaskOnlyAdditional);
+							if (additionalHit.collider != null) {
+								if (DefineValues.TagToBlocksType(additionalHit.collider.gameObject.tag) != BLOCKS_TYPE.BT_TRAP) {
 									point = DefineValues.DirectToForePoint(point, blockDirection);
 									targetPosition = DefineValues.BlockPointToPos(point);
 									currentPosition = targetPosition;
@@ -236,12 +236,12 @@ public class SawBlockScript : MonoBehaviour {
 			} else {
 				
 				BlockPoint point = DefineValues.PosToBlockPoint(transform.position);
-				BlockPoint point2 = DefineValues.DirectToLastPoint(point, blockDirection);
+				BlockPoint lastPoint = DefineValues.DirectToLastPoint(point, blockDirection);
 				
 				// With nothing ahead, it heads to the last cell in its direction.
-				if (targetPoint != point2) {
+				if (targetPoint != lastPoint) {
 					
-					targetPoint = point2;
+					targetPoint = lastPoint;
 					targetPosition = DefineValues.BlockPointToPos(targetPoint);
 					
 					currentPosition = transform.position;
@@ -294,11 +294,11 @@ public class SawBlockScript : MonoBehaviour {
 					} else if (blockState == BLOCKS_STATE.BS_DYNAMIC) {
 						this.Position = DefineValues.DirectToStartPoint(blockDirection, this.Position);
 
-						BlockPoint start1 = this.Position;
-						BlockPoint end1 = DefineValues.DirectToLastPoint(start1, blockDirection);
+						BlockPoint start = this.Position;
+						BlockPoint end = DefineValues.DirectToLastPoint(start, blockDirection);
 						
-						currentPosition = DefineValues.BlockPointToPos(start1);
-						targetPosition = DefineValues.BlockPointToPos(end1);
+						currentPosition = DefineValues.BlockPointToPos(start);
+						targetPosition = DefineValues.BlockPointToPos(end);
 						
 						time = 0;
 						

@@ -22,13 +22,13 @@ public class XScaleModifayer: MonoBehaviour {
   public void Calculate() {
     Rect objectRect = PreviewScreenUtil.getObjectBounds(gameObject);
     // Target width is XMaxSize percent of the screen width: 1080 wide with XMaxSize 10 gives 108.
-    float offset = ((float)Screen.width / 100) * XMaxSize;
+    float targetWidth = ((float)Screen.width / 100) * XMaxSize;
     // With scaleDownOnly, objects already narrower than the target keep their scale.
-    if(objectRect.width < offset && scaleDownOnly) {
+    if(objectRect.width < targetWidth && scaleDownOnly) {
       return;
     }
 
-    float scaler = offset / objectRect.width;
+    float scaler = targetWidth / objectRect.width;
     transform.localScale = transform.localScale * scaler;
   }
 }
