@@ -34,9 +34,9 @@ public class ConstructorEventsPull
 	{
 		if (_update != null)
 		{
-			foreach (Action<ArrayList> a in _update)
+			foreach (Action<ArrayList> callback in _update)
 			{
-				a(blocks);
+				callback(blocks);
 			}
 		}
 	}

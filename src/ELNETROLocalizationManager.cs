@@ -51,9 +51,7 @@ public class ELNETROLocalizationManager : object {
 
 				_llType = Application.systemLanguage;
 				if (file != null) {
-					string xml = file.text;
-					
-				    PListManager.ParsePListFile(xml, ref _localStrings, false, false);
+				    PListManager.ParsePListFile(file.text, ref _localStrings, false, false);
 				}
 			}
 			return _sharedManager;
@@ -74,9 +72,7 @@ public class ELNETROLocalizationManager : object {
 		
 		// Escape sequences stored in the list are turned into real characters here, so "\n"
 		// becomes a line break.
-		string str = Regex.Unescape ((string)arr[type]);
-		
-		return str;
+		return Regex.Unescape ((string)arr[type]);
 	}
 	
 }

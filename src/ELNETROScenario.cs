@@ -493,8 +493,8 @@ public class ELNETROScenario
 				int missionsCount = missions_.Count;
 				if ((value < missionsCount) && (value >= 0)) {
 					// Если уровень заблокирован, то ничего не делаем
-					Hashtable tmpHashTable_ = missions_ [value] as Hashtable;
-					bool blocked = (bool)tmpHashTable_ ["blocked"];
+					Hashtable levelUserData_ = missions_ [value] as Hashtable;
+					bool blocked = (bool)levelUserData_ ["blocked"];
 					if (blocked) {
 						return;
 					}
@@ -699,8 +699,7 @@ public class ELNETROScenario
 			if ((lvlNum >= missionsCount) || (lvlNum < 0)) {
 				return null;
 			}
-			Hashtable levelUserData = missions_ [lvlNum] as Hashtable;
-			return levelUserData;
+			return missions_ [lvlNum] as Hashtable;
 		}
 		return null;
 	}
@@ -714,8 +713,7 @@ public class ELNETROScenario
 			return -1;
 		}
 
-		int lastOpenedMission_ = System.Convert.ToInt32(userData["lastOpenedMission"]);
-		return lastOpenedMission_;
+		return System.Convert.ToInt32(userData["lastOpenedMission"]);
 	}
 	
 	
@@ -773,8 +771,7 @@ public class ELNETROScenario
 			return null;
 		}
 		Hashtable levelData = missions_ [lvlNum] as Hashtable;
-		string _missionName = (string)levelData ["levelName"];
-		return _missionName;
+		return (string)levelData ["levelName"];
 	}
 	
 	public bool PurchaseEnergy (string transactionID, int sum)
@@ -1061,7 +1058,7 @@ public class ELNETROScenario
 			int lastOpenedMission = System.Convert.ToInt32(userData["lastOpenedMission"]);
 			if (lvlNum >= lastOpenedMission)
 			{
-				userData ["lastOpenedMission"] = System.Convert.ToInt32(lvlNum+1);
+				userData ["lastOpenedMission"] = lvlNum+1;
 			}
 		}
 		
@@ -1083,7 +1080,7 @@ public class ELNETROScenario
 		}
 		if (_score > _lvlHiScore) 
 		{
-			levelUserData_ ["hiScore"] = System.Convert.ToInt32(_score);
+			levelUserData_ ["hiScore"] = _score;
 			newScore = true; 
 		}
 		if (_starsCount > _lvlStarsCount)
@@ -1096,11 +1093,11 @@ public class ELNETROScenario
 			NewScore = true;
 			_userLvlParams.AddParams(levelUserData_);
 			
-			foreach (Hashtable tmpHash_ in missions_)
+			foreach (Hashtable missionUserData_ in missions_)
 			{
-				hiScore += System.Convert.ToInt32(tmpHash_["hiScore"]);
+				hiScore += System.Convert.ToInt32(missionUserData_["hiScore"]);
 			}
-			userData ["hiScore"] = System.Convert.ToInt32(hiScore);
+			userData ["hiScore"] = hiScore;
 
 			//Отправить прогресс на сервер, если сервер есть
 			ELNETROSocial.Instance.RefreshUsersProgress(lvlNum, _score, hiScore);

@@ -41,7 +41,7 @@ public class ELNETROSecurity
     {
 		byte[] stringKey = (masterKey ? masterByteKey : userByteKey);
 		byte[] inputByteArray = Encoding.Unicode.GetBytes (s);
- 	    byte[] retvalue = ((SymmetricAlgorithm)DES.Create ()).CreateEncryptor (stringKey, iv).TransformFinalBlock (inputByteArray, 0, inputByteArray.Length);
+ 	    byte[] retvalue = DES.Create ().CreateEncryptor (stringKey, iv).TransformFinalBlock (inputByteArray, 0, inputByteArray.Length);
 		return Convert.ToBase64String (retvalue);
     }	
 		
@@ -50,7 +50,7 @@ public class ELNETROSecurity
 		try {
 			byte[] stringKey = (masterKey ? masterByteKey : userByteKey);
 			byte[] inputByteArray = Convert.FromBase64String (s);
- 			byte[] retvalue = ((SymmetricAlgorithm)DES.Create ()).CreateDecryptor (stringKey, iv).TransformFinalBlock (inputByteArray, 0, inputByteArray.Length);
+ 			byte[] retvalue = DES.Create ().CreateDecryptor (stringKey, iv).TransformFinalBlock (inputByteArray, 0, inputByteArray.Length);
 			return Encoding.Unicode.GetString (retvalue);
 		} catch {
 			return null;

@@ -324,13 +324,13 @@ public class EventsPull
 	}
 	
 	/// <summary>
-	/// When type2 is omitted, subscribers receive BOOSTER_TYPE.BT_EMPTY.
+	/// When boosterType is omitted, subscribers receive BOOSTER_TYPE.BT_EMPTY.
 	/// </summary>
-	public void PublishTouchRecognizeType(TOUCH_RECOGNIZE_TYPE type1, BOOSTER_TYPE type2 = BOOSTER_TYPE.BT_EMPTY)
+	public void PublishTouchRecognizeType(TOUCH_RECOGNIZE_TYPE touchType, BOOSTER_TYPE boosterType = BOOSTER_TYPE.BT_EMPTY)
 	{
 		if(null != _touchRecognizeType)
 		{
-			_touchRecognizeType.Invoke(type1, type2);
+			_touchRecognizeType.Invoke(touchType, boosterType);
 		}
 	}
 	

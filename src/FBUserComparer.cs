@@ -13,18 +13,18 @@ public class FBUserComparer : IComparer
 	{}
 	
 	int IComparer.Compare(object x, object y)  {
-		int xxHi = Convert.ToInt32((x as Hashtable)["hiScore"]);
-		int yyHi = Convert.ToInt32((y as Hashtable)["hiScore"]);
+		int xHiScore = Convert.ToInt32((x as Hashtable)["hiScore"]);
+		int yHiScore = Convert.ToInt32((y as Hashtable)["hiScore"]);
 		
-		if (xxHi > yyHi)  {
+		if (xHiScore > yHiScore)  {
 			return -1;
 		}
-		else if (xxHi < yyHi)  {
+		else if (xHiScore < yHiScore)  {
 			return 1;		
 		} else {
-			string xxStr =  Convert.ToString((x as Hashtable)["fb_id"]);
-			string yyStr =  Convert.ToString((y as Hashtable)["fb_id"]);	
-			return string.Compare(xxStr, yyStr);
+			string xFbId =  Convert.ToString((x as Hashtable)["fb_id"]);
+			string yFbId =  Convert.ToString((y as Hashtable)["fb_id"]);	
+			return string.Compare(xFbId, yFbId);
 		}
 	}
 }

@@ -133,19 +133,19 @@ public class LevelsParams {
 		// 1 gives minScore. For example, minScore 100, maxScore 1000 and curveK 0.5 at t = 0.5
 		// give 1000 × (1 − 0.9 × 0.75) = 325. curveK 0 makes the curve a straight line. Times past
 		// maxTime fall below minScore. Convert.ToInt32 rounds half to even.
-		STAR_STATE tempStars = STAR_STATE.SS_NONE;
+		STAR_STATE stars = STAR_STATE.SS_NONE;
 		// Adding 1 makes the threshold inclusive of the whole second. With kStar3 = 30, a time of
 		// 30.9 earns three stars and 31 does not. This branch chain never yields SS_NONE.
 		if (time < (kStar3+1)) {
-			tempStars = STAR_STATE.SS_THREE_STARS;
+			stars = STAR_STATE.SS_THREE_STARS;
 		} else if (time < (kStar2+1)) {
-			tempStars = STAR_STATE.SS_TWO_STARS;
+			stars = STAR_STATE.SS_TWO_STARS;
 		} else {
-			tempStars = STAR_STATE.SS_ONE_STAR;
+			stars = STAR_STATE.SS_ONE_STAR;
 		}
 		Hashtable resParams = new Hashtable();
 		resParams.Add("score", score);
-		resParams.Add("starsCount", tempStars);
+		resParams.Add("starsCount", stars);
 		return resParams;
 	}
 }

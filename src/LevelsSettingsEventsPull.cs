@@ -29,11 +29,11 @@ public class LevelsSettingsEventsPull
     public void PublishUpdateLevels(int levelnum=-1)
     {
         if (_needUpdate != null)
-            foreach (Action<int> a in _needUpdate)
+            foreach (Action<int> callback in _needUpdate)
             {
                 // A callback that subscribes during this loop changes the list and throws; a
                 // callback added twice runs twice.
-                a(levelnum);
+                callback(levelnum);
             }
     }
 

@@ -84,7 +84,7 @@ public class SocialController : MonoBehaviour
 									
 					// A failed sync logs out first, so the player is not left signed in without
 					// synced data.
-					ELNETROSocial.Instance.LogOut((bool obj) => {
+					ELNETROSocial.Instance.LogOut((bool success) => {
 						
 						SocialEventsPull.Instance.PublishSocialConnectResult(CONNECT_RESULT_TYPE.CRT_ERROR, false);
 					});
@@ -98,7 +98,7 @@ public class SocialController : MonoBehaviour
 			ELNETROSocial.Instance.IsConnecting = false;
 			StopAllCoroutines();
 			
-			ELNETROSocial.Instance.LogOut((bool obj) => {
+			ELNETROSocial.Instance.LogOut((bool success) => {
 				
 				SocialEventsPull.Instance.PublishSocialConnectResult(CONNECT_RESULT_TYPE.CRT_ERROR, false);
 			});
@@ -248,7 +248,7 @@ public class SocialController : MonoBehaviour
 		StartCoroutine(GetGift(sleep));
 	}
 	
-	private IEnumerator GetGift(float value)
+	private IEnumerator GetGift(float delay)
 	{
 		yield return null;
 
@@ -267,7 +267,7 @@ public class SocialController : MonoBehaviour
 			// Times are OLE Automation days in local time, for example 24 hours later adds 1.0.
 			if(nextGift <= System.DateTime.Now.ToOADate()) {
 				if(ELNETROScenario.Instance.refillAllBoosters()) {
-					yield return new WaitForSeconds(value);
+					yield return new WaitForSeconds(delay);
 					UniversalPopupEventsPull.Instance.PublishGetGift(true, true);
 				}
 			}
@@ -289,10 +289,8 @@ public class SocialController : MonoBehaviour
 			string msg 			= ELNETROLocalizationManager.sharedManager.localizedStringForKey("GiftForYou");
 			string notificationId  	= SA_IdFactory.NextId;
 
-			double second = 24 * 60 * 60;
-			
 			// 24 * 60 * 60 gives 86400 seconds.
-			int time = System.Convert.ToInt32(second);
+			int time = 24 * 60 * 60;
 			
 			AndroidNotificationBuilder notif = new AndroidNotificationBuilder(notificationId, "Alien Bricks", msg, time);
 			notif.SetVibration(true);

@@ -19,6 +19,6 @@ public class loaderControllerScript : MonoBehaviour
 		SocialEventsPull.Instance.PublishNeedSocialSynchronizeOnStartGame();
 
 		// The next scene loads while the services above start up.
-		Application.LoadLevelAsync(1);
+		Application.LoadLevelAsync((int)SCENES_LIST.SL_LEVELS_SCENE);
 	}
 }
