@@ -26,7 +26,7 @@ public class FillTableRows : MonoBehaviour {
 		float width = _layout.padding.left + _layout.padding.right + itemWidth * numItems;
 		gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, gameObject.GetComponent<RectTransform>().rect.height);
 
-		// No matching row leaves curobj null, so the scroll position is not changed.
+		// No matching row leaves selfRow null, so the scroll position is not changed.
 		if(_centerScript!=null && center!=null)
 		{
 		_centerScript.CenterOnItem(center as RectTransform);
@@ -39,7 +39,7 @@ public class FillTableRows : MonoBehaviour {
 		if(data!=null)
 		{
 			int count=0;
-			Transform curobj=null;
+			Transform selfRow=null;
 			bool isSelfInTable=false;
 
 			// Only as many rows as both the data and the existing children allow; extra entries
@@ -53,28 +53,28 @@ public class FillTableRows : MonoBehaviour {
 				Hashtable item=data[i] as Hashtable;
 				GameObject child = transform.GetChild(i).gameObject;
 				child.SetActive(true);
-				// Reset per row, so after the loop it reflects only the last row, while curobj
+				// Reset per row, so after the loop it reflects only the last row, while selfRow
 				// keeps the matched row.
 				isSelfInTable=false;
 
-				string gfb_id =  Convert.ToString(item["fb_id"]);
+				string fbId =  Convert.ToString(item["fb_id"]);
             
 				if(ELNETROSocial.Instance.IsFBLogged())
 				{
-					if(gfb_id == ELNETROSocial.Instance.MyFBId)
+					if(fbId == ELNETROSocial.Instance.MyFBId)
 						{
-							curobj=transform.GetChild(i).transform;
+							selfRow=transform.GetChild(i).transform;
 							isSelfInTable=true;
 						}
-					gameObject.transform.GetChild(i).GetChild(2).GetComponent<GetPhotoScript>().StartGetPhoto(gfb_id);
+					gameObject.transform.GetChild(i).GetChild(2).GetComponent<GetPhotoScript>().StartGetPhoto(fbId);
 				}
 				else
 				{
 					 // Without a login the player's own entry is the one with id "0", and every
 					 // photo falls back to the empty image.
-					 if(gfb_id == "0")
+					 if(fbId == "0")
 					 {
-						 curobj=transform.GetChild(i).transform;
+						 selfRow=transform.GetChild(i).transform;
 						 isSelfInTable=true;
 					 }
 					gameObject.transform.GetChild(i).GetChild(2).GetComponent<GetPhotoScript>().StartGetPhoto("0");
@@ -100,7 +100,7 @@ public class FillTableRows : MonoBehaviour {
 
 			// Width uses only filled rows: with padding 10 and 10 and 5 rows it is 10 + 10 + 200 *
 			// 5 = 1020.
-			SetScrollWidth(count,curobj);
+			SetScrollWidth(count,selfRow);
 
 		}
 

@@ -71,8 +71,8 @@ public class LevelResultsController : MonoBehaviour {
 		
 		bool isBossLevel = ELNETROScenario.Instance.LvlParams.BossLevel;
 		// 9 selects the boss planet look and 8 the normal one.
-		int sphere = (!isBossLevel)? 8 : 9;
-		EventsPull.Instance.PublishChangePlanetType(isBossLevel, sphere);
+		int planetType = (!isBossLevel)? 8 : 9;
+		EventsPull.Instance.PublishChangePlanetType(isBossLevel, planetType);
 		
 		Renderer rend = this.sphere.GetComponent<Renderer>();
 		Color originColor = rend.material.color;
@@ -169,9 +169,9 @@ public class LevelResultsController : MonoBehaviour {
 	}
 	
 	private void ShowLocalResults() {
-		ArrayList scenario = ELNETROUsersStatistic.sharedManager.getUsersStatByCurrentLevel();
-		if (scenario != null) {
-			popupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TABLE, scenario, STEP_TYPE.ST_SHOW_LOCAL_RESULTS, 0f);
+		ArrayList localResults = ELNETROUsersStatistic.sharedManager.getUsersStatByCurrentLevel();
+		if (localResults != null) {
+			popupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TABLE, localResults, STEP_TYPE.ST_SHOW_LOCAL_RESULTS, 0f);
 		} else {
 			// Without local statistics, a single high score panel takes the place of the table.
 			Hashtable res = new Hashtable();

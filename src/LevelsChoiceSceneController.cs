@@ -85,10 +85,10 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 		//--------------------------------
 		EventsPull.Instance.PublishUniversal(2);
 	}
-	private IEnumerator TryToConnectFB(float value) {
+	private IEnumerator TryToConnectFB(float delay) {
 		// Touch is frozen for the whole wait so no panel can open before the prompt appears.
 		CameraParams.TouchFreeze = true;
-		yield return new WaitForSeconds (value);
+		yield return new WaitForSeconds (delay);
 		ShowSimpleMessage ("TryToConnectFB", new UP_BUTTON_TYPE[]{ UP_BUTTON_TYPE.UP_CLOSE, UP_BUTTON_TYPE.UP_LOG_IN });
 	}
 	private IEnumerator ToTargetScript() {
@@ -123,7 +123,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			LevelsSettingsEventsPull.Instance.PublishUpdateLevels (oldLvl);
 			LevelsSettingsEventsPull.Instance.PublishUpdateLevels (lvlNum);
 		}
-		levelsResultsHub = Instantiate (levelResultsHubPref) as GameObject;
+		levelsResultsHub = Instantiate (levelResultsHubPref);
 		levelsResultsHub.name = "levelResultsHub";
 		if (levelsResultsHub != null) {
 			levelsResultsHub.GetComponent<LevelResultsController> ().OnCloseLevelResults += OnCloseLevelResults;
@@ -156,13 +156,12 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 	/// </summary>
 	private IEnumerator StartLevelWithDelay() {
 		yield return new WaitForSeconds (0.5f);
-		int lvlNum = ELNETROScenario.Instance.CurrentLevel;
-		OnLevelChoice (lvlNum);
+		OnLevelChoice (ELNETROScenario.Instance.CurrentLevel);
 	}
 	//---------------------------------------------------
 	public void OnShowLeaderboard() {
 		SoundsEventsPull.Instance.PublishPlaySound (SOUNDS_LIST.SL_BUTTON_CLICK);
-		leaderboardHub = Instantiate (leaderboardHubPref) as GameObject;
+		leaderboardHub = Instantiate (leaderboardHubPref);
 		leaderboardHub.name = "leaderboardHub";
 		if (leaderboardHub != null) {
 			leaderboardHub.GetComponent<LeaderboardController> ().OnCloseLeaderboard += OnCloseLeaderboard;
@@ -172,7 +171,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 	}
 	public void OnShowInfo() {
 		SoundsEventsPull.Instance.PublishPlaySound (SOUNDS_LIST.SL_BUTTON_CLICK);
-		infoHub = Instantiate (infoHubPref) as GameObject;      
+		infoHub = Instantiate (infoHubPref);      
 		infoHub.name = "infoHub";
 		if (infoHub != null) {
 			infoHub.GetComponent<InfoController> ().OnCloseInfo += OnCloseInfo;
@@ -191,7 +190,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 				Destroy (universalPopupHub);
 			}
 			CameraParams.TouchFreeze = true;
-			universalPopupHub = Instantiate (universalPopupHubPref) as GameObject;
+			universalPopupHub = Instantiate (universalPopupHubPref);
 			universalPopupHub.name = "universalPopupHub";
 			if (universalPopupHub != null) {
 				universalPopupHub.GetComponent<UniversalPopupController> ().OnShowContext += OnShowUniversalPopupHub;
@@ -228,7 +227,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			Destroy (universalPopupHub);
 		}
 		CameraParams.TouchFreeze = true;
-		universalPopupHub = Instantiate (universalPopupHubPref) as GameObject;
+		universalPopupHub = Instantiate (universalPopupHubPref);
 		universalPopupHub.name = "universalPopupHub";
 		if (universalPopupHub != null) {
 			universalPopupHub.GetComponent<UniversalPopupController> ().OnShowContext += OnShowUniversalPopupHub;
@@ -242,7 +241,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			Destroy (universalPopupHub);
 		}
 		CameraParams.TouchFreeze = true;
-		universalPopupHub = Instantiate (universalPopupHubPref) as GameObject;
+		universalPopupHub = Instantiate (universalPopupHubPref);
 		universalPopupHub.name = "universalPopupHub";
 		if (universalPopupHub != null) {
 			universalPopupHub.GetComponent<UniversalPopupController> ().OnShowContext += OnShowUniversalPopupHub;
@@ -291,7 +290,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			OnCloseLevelResults (levelsResultsHub, false, "inAppPurchasesHub");
 		} else {
 			CameraParams.TouchFreeze = true;
-			inAppPurchasesHub = Instantiate (inAppPurchasesHubPref) as GameObject;
+			inAppPurchasesHub = Instantiate (inAppPurchasesHubPref);
 			inAppPurchasesHub.name = "inAppPurchasesHub";
 			if (inAppPurchasesHub != null) {
 				inAppPurchasesHub.GetComponent<PurchaseHubController> ().OnCloseInAppPurchasesHub += OnCloseInAppPurchases;
@@ -390,7 +389,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			userDefaults.setObjectForKey ("nextGiftTime", nextDate.ToOADate ());
 			userDefaults.synchronize ();
 			string localNoticationMessage= ELNETROLocalizationManager.sharedManager.localizedStringForKey ("GiftForYou");
-			int secondsForward = Convert.ToInt32 (60 * 60 * 24);
+			int secondsForward = 60 * 60 * 24;
 			AndroidNotificationBuilder notification = new AndroidNotificationBuilder (SA_IdFactory.NextId, "Alien Bricks", localNoticationMessage, secondsForward);
 			notification.SetVibration (true);
 			AndroidNotificationManager.instance.ScheduleLocalNotification (notification);
@@ -419,7 +418,7 @@ public class LevelsChoiceSceneController : MonoBehaviour {
 			if (nextSubScene == "inAppPurchasesHub") {
 				FBConnectEventsPull.Instance.PublishShowEnergyStore ();
 			} else if (nextSubScene == "leaderboardHub") {
-				leaderboardHub = Instantiate (leaderboardHubPref) as GameObject;
+				leaderboardHub = Instantiate (leaderboardHubPref);
 				leaderboardHub.name = "leaderboardHub";
 				if (leaderboardHub != null) {
 					leaderboardHub.GetComponent<LeaderboardController> ().OnCloseLeaderboard += OnCloseLeaderboard;

@@ -39,7 +39,7 @@ public class PauseHubController : MonoBehaviour {
 			fx.IsOn = !((bool)standardUserDefaults.objectForKey("fxMute"));
 		} else {
 			fx.IsOn = true;
-			standardUserDefaults.setObjectForKey("fxMute", !(bool)fx.IsOn);
+			standardUserDefaults.setObjectForKey("fxMute", !fx.IsOn);
 			standardUserDefaults.synchronize();
 		}
 
@@ -52,7 +52,7 @@ public class PauseHubController : MonoBehaviour {
 		ELNETROUserDefaults standardUserDefaults = ELNETROUserDefaults.standardUserDefaults;
 
 		// Invoked after the toggle flips, so the stored value is the negation of its new state.
-		standardUserDefaults.setObjectForKey("fxMute", !(bool)fx.IsOn);
+		standardUserDefaults.setObjectForKey("fxMute", !fx.IsOn);
 		standardUserDefaults.synchronize();
 		
 		SoundsEventsPull.Instance.PublishMuteSound(!fx.IsOn);

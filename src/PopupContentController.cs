@@ -91,12 +91,12 @@ public class PopupContentController : MonoBehaviour {
 		if(isShow) {
 			return;
 		}
-		int activeChildCount = popupContent.transform.childCount;
+		int childCount = popupContent.transform.childCount;
 		// The enum value is the child index: content children must be ordered to match
 		// POPUP_CONTENT_TYPE, and every other child is hidden.
 		int activeChildIndex = (int)contentType;
 		showDelay = delay;
-		for (int i = 0; i < activeChildCount; i++) {
+		for (int i = 0; i < childCount; i++) {
 			if (i == activeChildIndex) {
 				popupContent.transform.GetChild (i).gameObject.SetActive (true);
 			} else {

@@ -241,9 +241,7 @@ public class PurchaseHubController : MonoBehaviour
 	{
 		if(step == STEP_TYPE.ST_ERROR)
 		{
-			string textKey = "ErrorConnectPlayMarket";
-
-			universalPopupHub.GetComponent<UniversalPopupController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TEXT, ELNETROLocalizationManager.sharedManager.localizedStringForKey(textKey), STEP_TYPE.ST_ERROR, 2f);
+			universalPopupHub.GetComponent<UniversalPopupController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TEXT, ELNETROLocalizationManager.sharedManager.localizedStringForKey("ErrorConnectPlayMarket"), STEP_TYPE.ST_ERROR, 2f);
 		}
 		else if(step == STEP_TYPE.ST_ALREADY_PURCHASED)
 		{
@@ -324,7 +322,7 @@ public class PurchaseHubController : MonoBehaviour
 			stType = STEP_TYPE.ST_RESTORE_PURCHASE;
 		}
 
-		universalPopupHub = Instantiate(universalPopupHubPref) as GameObject;
+		universalPopupHub = Instantiate(universalPopupHubPref);
 		universalPopupHub.name = "universalPopupHub";
 		if (universalPopupHub != null)
 		{		

@@ -47,7 +47,7 @@ public class UniversalPopupControllerScript : MonoBehaviour
         if (universalPopupHub != null) Destroy(universalPopupHub);
         CameraParams.TouchFreeze = true;
         
-        universalPopupHub = (GameObject)Instantiate(universalPopupHubPref);
+        universalPopupHub = Instantiate(universalPopupHubPref);
         universalPopupHub.name = "universalPopupHub";
         if (universalPopupHub != null) 
         {
@@ -94,7 +94,7 @@ public class UniversalPopupControllerScript : MonoBehaviour
             if (universalPopupHub != null) Destroy(universalPopupHub);
             CameraParams.TouchFreeze = true;
             
-            universalPopupHub = (GameObject)Instantiate(universalPopupHubPref);
+            universalPopupHub = Instantiate(universalPopupHubPref);
             universalPopupHub.name = "universalPopupHub";
             if (universalPopupHub != null) 
             {
@@ -150,7 +150,7 @@ public class UniversalPopupControllerScript : MonoBehaviour
             if (universalPopupHub != null) Destroy(universalPopupHub);
             CameraParams.TouchFreeze = true;
 
-            universalPopupHub = (GameObject)Instantiate(universalPopupHubPref);
+            universalPopupHub = Instantiate(universalPopupHubPref);
             universalPopupHub.name = "universalPopupHub";
             if (universalPopupHub != null) 
             {

@@ -34,38 +34,38 @@ public class WinHubController : MonoBehaviour {
 		
 		// Satellites take the colour of the object named "Sphere", and the particles a version
 		// lightened by 0.5 per channel.
-		GameObject popup = GameObject.Find("Sphere");
-		if (popup) {
-			Renderer rnd=popup.GetComponent<Renderer>();
+		GameObject sphere = GameObject.Find("Sphere");
+		if (sphere) {
+			Renderer rnd=sphere.GetComponent<Renderer>();
 			Color col=rnd.material.color;
-			Color col1=rnd.material.color;
-			col1.r+=0.5f;col1.g+=0.5f;col1.b+=0.5f;
-			foreach(GameObject gO in satellites) {
-				gO.GetComponent<tk2dSprite>().color=col;	
+			Color lightColor=rnd.material.color;
+			lightColor.r+=0.5f;lightColor.g+=0.5f;lightColor.b+=0.5f;
+			foreach(GameObject satellite in satellites) {
+				satellite.GetComponent<tk2dSprite>().color=col;	
 			}
 	
 			foreach(ParticleSystem ps in hilightParticleSystems) {
-				ps.startColor=col1;
+				ps.startColor=lightColor;
 			}
 		}
 	}
 	
 	public void OnShowStarsState(STAR_STATE starsCount, int hiScore) {
-		string boolName = "Star-0";
+		string triggerName = "Star-0";
 
 		// The score text is reset to 0 here, ahead of the count-up started by OnShowScore.
 		scoreText.text="0";
 		hiScoreText.text=DefineValues.ToTriadString(hiScore);
 
 		if (starsCount == STAR_STATE.SS_ONE_STAR) {
-			boolName = "Star-1";
+			triggerName = "Star-1";
 		} else if (starsCount == STAR_STATE.SS_TWO_STARS) {
-			boolName = "Star-2";
+			triggerName = "Star-2";
 		} else if (starsCount == STAR_STATE.SS_THREE_STARS) {
-			boolName = "Star-3";
+			triggerName = "Star-3";
 		} 
 		
-		animPlanet.SetTrigger(boolName);
+		animPlanet.SetTrigger(triggerName);
 	}
 
 	public void OnShowScore(int currentScore) {
@@ -81,18 +81,18 @@ public class WinHubController : MonoBehaviour {
 		float currScore=fromScore;
 		float startTime=Time.time;
 		float totalTime=1.5f;
-		float currTime=0.0f;
+		float progress=0.0f;
 		bool cycle=true;
 		
 		while(cycle) {
 			yield return new WaitForSeconds(0.06f);
 			
-			currTime=(Time.time-startTime)/totalTime;
+			progress=(Time.time-startTime)/totalTime;
 			
-			currScore=Mathf.Lerp(fromScore,toScore,currTime);
+			currScore=Mathf.Lerp(fromScore,toScore,progress);
 			scoreText.text=DefineValues.ToTriadString(currScore);
 			
-			if (currTime>=1.0f)
+			if (progress>=1.0f)
 			{
 				cycle=false;
 			}
@@ -159,8 +159,7 @@ public class WinHubController : MonoBehaviour {
 			
 			DefineValues.needShowStartMessage=false;
 			
-			bool newScore=ELNETROScenario.Instance.NewScore;
-			if (newScore) {
+			if (ELNETROScenario.Instance.NewScore) {
 				SocialEventsPull.Instance.PublishNeedSocialSynchronize(null);
 			}
 		} else if (sType == STEP_TYPE.ST_NEXT_LEVEL) {
@@ -193,18 +192,18 @@ public class WinHubController : MonoBehaviour {
 			
 			EventsPull.Instance.PublishMissionComplete();
 		} else if (sType == STEP_TYPE.ST_SHOW_FB_RES) {
-			ArrayList arr=ELNETROSocial.Instance.GetFriendsResultByLabelNum(ELNETROScenario.Instance.CurrentLevel);
-			if (arr != null) {
-				resultsPopupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TABLE, arr, STEP_TYPE.ST_NOT_AVIALABLE, 0.0f);
+			ArrayList friendsResults=ELNETROSocial.Instance.GetFriendsResultByLabelNum(ELNETROScenario.Instance.CurrentLevel);
+			if (friendsResults != null) {
+				resultsPopupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TABLE, friendsResults, STEP_TYPE.ST_NOT_AVIALABLE, 0.0f);
 				
 			} else {
 				// Every branch that opens no new popup must unfreeze touch, or input stays locked.
 				CameraParams.TouchFreeze=false;
 			}
 		} else if (sType == STEP_TYPE.ST_SHOW_LOCAL_RES) {
-			ArrayList arr=ELNETROUsersStatistic.sharedManager.getUsersStatByCurrentLevel();
-			if (arr != null) {
-				resultsPopupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TABLE, arr, STEP_TYPE.ST_NOT_AVIALABLE, 0.0f);
+			ArrayList localResults=ELNETROUsersStatistic.sharedManager.getUsersStatByCurrentLevel();
+			if (localResults != null) {
+				resultsPopupHub.GetComponent<PopupContentController>().ShowPopup(POPUP_CONTENT_TYPE.PCT_TABLE, localResults, STEP_TYPE.ST_NOT_AVIALABLE, 0.0f);
 				
 			} else {
 				CameraParams.TouchFreeze=false;

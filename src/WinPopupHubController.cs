@@ -28,10 +28,10 @@ public class WinPopupHubController : MonoBehaviour
 	private void OnSetData() {
 		// With no friends' results, isSetting stays false and later show or close requests are
 		// ignored.
-		ArrayList arr=ELNETROSocial.Instance.GetFriendsResultByLabelNum(ELNETROScenario.Instance.CurrentLevel);
-		if (arr != null) {
+		ArrayList friendsResults=ELNETROSocial.Instance.GetFriendsResultByLabelNum(ELNETROScenario.Instance.CurrentLevel);
+		if (friendsResults != null) {
 			isSetting=true;
-			EventsPull.Instance.PublishGetData(arr, true);
+			EventsPull.Instance.PublishGetData(friendsResults, true);
 		}
 	}
 	

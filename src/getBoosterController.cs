@@ -65,19 +65,19 @@ public class getBoosterController : MonoBehaviour {
 	public void PurchaseButton_Pressed(tk2dUIItem item) {
 		SoundsEventsPull.Instance.PublishPlaySound(SOUNDS_LIST.SL_BUTTON_CLICK);
 		
-		int num=2;
+		int index=2;
 		if (item.name=="BuyBooster0") {
-			num=0;
+			index=0;
 		} else if (item.name=="BuyBooster1") {
-			num=1;
+			index=1;
 		} else if (item.name=="BuyBooster2") {
-			num=2;
+			index=2;
 		}
 		if (bType == BOOSTER_TYPE.BT_BOMB)
 		{
 			// The panel hides only when the refill reports success; on any other result it stays
 			// open.
-			UniversalPopupEventsPull.Instance.PublishRefillBombBoosters(num,(SYNC_DATA_RESULT result)=>{
+			UniversalPopupEventsPull.Instance.PublishRefillBombBoosters(index,(SYNC_DATA_RESULT result)=>{
 				if (result == SYNC_DATA_RESULT.SDR_OK)
 				{
 					//закрыть
@@ -86,7 +86,7 @@ public class getBoosterController : MonoBehaviour {
 			});
 		} else if (bType == BOOSTER_TYPE.BT_SLOWER)
 		{
-			UniversalPopupEventsPull.Instance.PublishRefillSlowerBoosters(num,(SYNC_DATA_RESULT result)=>{
+			UniversalPopupEventsPull.Instance.PublishRefillSlowerBoosters(index,(SYNC_DATA_RESULT result)=>{
 				if (result == SYNC_DATA_RESULT.SDR_OK) {
 					//закрыть
 					anim.SetTrigger("HidePurchases");
