@@ -215,7 +215,7 @@ public static class DefineValues
 			return new Vector3(1, 1);
 		}
 
-		return new Vector3(0, 0, 0);
+		return Vector3.zero;
 	}
 
 	/// <summary>
@@ -246,7 +246,7 @@ public static class DefineValues
 			return new Vector3(-1, -1, 0);
 		}
 
-		return new Vector3(0, 0, 0);
+		return Vector3.zero;
 	}
 
 	public static BlockPoint DirectToBlockPoint(BLOCKS_DIRECTION direct)
